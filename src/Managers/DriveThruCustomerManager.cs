@@ -1,0 +1,67 @@
+using _Scripts.Profiles;
+using _Scripts.Profiles.Customers;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace _Scripts.Managers
+{
+    /// <summary>
+    /// Fires an event to spawn drive-thru cars on a timer, up to a cap.
+    /// </summary>
+    public class DriveThruCustomerManager : MonoBehaviour
+    {
+        public static DriveThruCustomerManager Instance;
+
+        public List<CarProfile> cars;
+
+        [SerializeField] private CarProfile carPrefab;
+
+        [SerializeField] private Transform carSpawnPos;
+        [SerializeField] private int maxCarsAllowed;
+        [SerializeField] private float carSpawningDelay;
+
+        private float curTimer;
+        public bool startSystem;
+        
+        private void Awake()
+        {
+            Instance = this;
+        }
+
+        private void LateUpdate()
+        {
+            // Goes through the static Instance, so this is the same field only while this object
+            // is the Instance.
+            DriveThruCustomerManager.Instance.curTimer += Time.deltaTime;
+
+            if (curTimer >= carSpawningDelay && cars.Count < maxCarsAllowed && carSpawnPos != null && startSystem)
+            {
+                curTimer = 0;
+                // The spawn goes through the event, so every object listening to
+                // UNLOCK_NEW_DRIVE_THRU_CAR reacts as well.
+                EventManager.FireEvent(GameEvents.UNLOCK_NEW_DRIVE_THRU_CAR);
+            }
+        }
+
+        private void OnEnable()
+        {
+            EventManager.AddListener(GameEvents.UNLOCK_NEW_DRIVE_THRU_CAR, SpawnNextCar);
+        }
+
+        private void OnDisable()
+        {
+            EventManager.RemoveListener(GameEvents.UNLOCK_NEW_DRIVE_THRU_CAR, SpawnNextCar);
+        }
+
+        private void SpawnNextCar()
+        {
+            // Checked again because the event can also be fired from elsewhere.
+            if (cars.Count >= maxCarsAllowed)
+                return;
+
+            // The new car is not added to cars here, so the cap holds only if something else adds
+            // it.
+            CarProfile carProiflCar = Instantiate(carPrefab, carSpawnPos.transform.position, carSpawnPos.rotation);
+        }
+    }
+}

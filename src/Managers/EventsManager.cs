@@ -1,0 +1,90 @@
+using System;
+using _Scripts.Enumerators;
+using UnityEngine;
+
+namespace _Scripts.Managers
+{
+    /// <summary>
+    /// Static event hub: publishers call the wrapper methods and subscribers attach in OnEnable and
+    /// detach in OnDisable. The events are static, so a handler never removed keeps its object
+    /// reachable after that object is destroyed.
+    /// </summary>
+    public class EventsManager : MonoBehaviour
+    {
+        public static event Action OnDineInCustomerServed;
+        public static event Action OnAddWorker;
+        public static event Action OnIncrementSpeedPlayer;
+        public static event Action OnIncrementLimitPlayer;
+
+        public static event Action OnIncrementLimitWorker;
+        public static event Action OnIncrementSpeedWorker;
+        public static event Action OnIncrementProfits;
+
+        public static event Action OnCashUpdated;
+        public static event Action OnDriveThurCustomerServed;
+        public static event Action OnCloseUpgradePanel;
+        /// <summary>
+        /// The ResourceType tells listeners which upgrade panel to open; UIManager opens nothing
+        /// for other values.
+        /// </summary>
+        public static event Action<ResourceType> OnEnterResourceArea;
+
+        /// <summary>
+        /// Each wrapper uses ?. so raising with no subscribers does nothing instead of throwing.
+        /// </summary>
+        public static void DineInCustomerServed()
+        {
+            OnDineInCustomerServed?.Invoke();
+        }
+
+        public static void DriveThurCustomerServed()
+        {
+            OnDriveThurCustomerServed?.Invoke();
+        }
+
+        public static void EnterResourceArea(ResourceType obj)
+        {
+            OnEnterResourceArea?.Invoke(obj);
+        }
+
+        public static void CloseUpgradePanel()
+        {
+            OnCloseUpgradePanel?.Invoke();
+        }
+
+        public static void CashUpdated()
+        {
+            OnCashUpdated?.Invoke();
+        }
+
+        public static void AddWorkerEvent()
+        {
+            OnAddWorker?.Invoke();
+        }
+
+        public static void IncrementSpeedPlayer()
+        {
+            OnIncrementSpeedPlayer?.Invoke();
+        }
+
+        public static void IncrementSpeedWorker()
+        {
+            OnIncrementSpeedWorker?.Invoke();
+        }
+
+        public static void IncrementLimitPlayer()
+        {
+            OnIncrementLimitPlayer?.Invoke();
+        }
+
+        public static void IncrementLimitWorker()
+        {
+            OnIncrementLimitWorker?.Invoke();
+        }
+
+        public static void IncrementProfits()
+        {
+            OnIncrementProfits?.Invoke();
+        }
+    }
+}

@@ -1,0 +1,147 @@
+using DG.Tweening;
+using _Scripts.Managers;
+using _Scripts.Profiles.Machines;
+using _Scripts.Systems;
+using UnityEngine;
+using Random = UnityEngine.Random;
+
+namespace _Scripts.Profiles.Upgrades
+{
+    /// <summary>
+    /// Pays into a soup or sink machine upgrade; the machine type chooses the prefs key prefix for
+    /// fill, price, bounds and process delay.
+    /// </summary>
+    public class MachineUpgradeProfile : CounterUpgradeBase
+    {
+        [SerializeField] private int prefsId;
+        [SerializeField] private SoupMachineProfile soupMachine;
+        [SerializeField] private SinkMachineProfile sinkMachine;
+        [SerializeField] private GameObject cashPrefab;
+
+        private string prefString;
+
+        private void Awake()
+        {
+            cashManager = CashManager.Instance;
+            audioManager = AudioManager.Instance;
+            
+            // A soup machine takes precedence when both are set.
+            prefString = soupMachine ? "SoupMachine" : "SinkMachine";
+            // The stored integer progress becomes the fill amount directly, so any saved value of
+            // 1 or more shows as full.
+            priceFiller.fillAmount = PlayerPrefs.GetInt($"{prefString}_FillAmount", 0);
+            speed = PlayerPrefs.GetFloat($"{prefString}_ProcessDelay");
+        }
+
+        protected override void UpgradeTheCounter()
+        {
+            base.UpgradeTheCounter();
+
+            unLockFX.gameObject.SetActive(true);
+            unLockFX.Play();
+
+            // The first completed payment is the start price; later ones are upgrades.
+            if (!isStartPriceCompleted)
+            {
+                isStartPriceCompleted = true;
+                priceFiller.fillAmount = 0f;
+                priceText.text = "Upgrade".ToUpper();
+            }
+
+            if (soupMachine)
+            {
+                // The first upgrade activates the main soup machine, later ones add machines.
+                if (!soupMachine.isMainMachineActive)
+                    soupMachine.ActivateMainMachine();
+                else
+                    soupMachine.ActivateAdditionalMachine();
+            }
+
+            if (sinkMachine)
+                sinkMachine.ActivateMainMachine();
+
+            audioManager.PlayAudioClip("Bubbles");
+            ResetThePriceAfterUpgrade();
+        }
+
+        private void OnTriggerEnter(Collider other)
+        {
+            if(isUpgraded)
+                return;
+            
+            if (other.CompareTag("Player"))
+            {
+                isPlayerTriggering = true;
+                StartCoroutine(StartTakingCashFromPlayer(other.transform));
+            }
+        }
+
+        private void OnTriggerExit(Collider other)
+        {
+            if(isUpgraded)
+                return;
+            
+            isPlayerTriggering = false;
+        }
+
+        private System.Collections.IEnumerator StartTakingCashFromPlayer(Transform player)
+        {
+            // Uses <= so the loop can still run once progress equals the price.
+            while (!isUpgraded && cashManager.cash > 0 && curRemainingPrice <= itemPrice)
+            {
+                var cashPrefabClone = Instantiate(cashPrefab, player.position, Quaternion.identity,
+                    animationsSection);
+                
+                cashPrefabClone.transform.DOMove(cashTweenPos.position, tweenDelay).SetEase(easeType)
+                    .OnComplete((() => Destroy(cashPrefabClone.gameObject)));
+
+                yield return new WaitForSeconds(tweenDelay);
+
+                audioManager.PlayAudioClip("YouPaid");
+
+                curRemainingPrice += Random.Range(15, 35);
+
+                // Capped at the price so the fill never passes 1 and the upgrade triggers on this
+                // step.
+                if (curRemainingPrice >= itemPrice)
+                    curRemainingPrice = itemPrice;
+
+                priceFiller.fillAmount = (float) curRemainingPrice / itemPrice;
+                // The cash removed is drawn separately from the progress added, both between 15
+                // and 34.
+                cashManager.RemoveCash(Random.Range(15, 35));
+
+                PlayerPrefs.SetInt($"{prefString}_FillAmount", curRemainingPrice);
+
+                if (curRemainingPrice >= itemPrice)
+                    UpgradeTheCounter();
+
+                if (!isPlayerTriggering)
+                    yield break;
+            }
+        }
+        
+        /// <summary>
+        /// Each upgrade lowers both price bounds by 50 and draws a new price from them;
+        /// Random.Range on ints excludes the upper bound.
+        /// </summary>
+        private void ResetThePriceAfterUpgrade()
+        {
+            PlayerPrefs.SetInt($"{prefString}_Lower", PlayerPrefs.GetInt($"{prefString}_Lower") - 50);
+            PlayerPrefs.SetInt($"{prefString}_Upper", PlayerPrefs.GetInt($"{prefString}_Upper") - 50);
+            PlayerPrefs.SetInt($"{prefString}_Price", itemPrice = Random.Range(
+                PlayerPrefs.GetInt($"{prefString}_Lower"), PlayerPrefs.GetInt($"{prefString}_Upper")));
+            
+            // Each soup upgrade cuts the process delay by one second.
+            if(soupMachine)
+                PlayerPrefs.SetFloat($"{prefString}_ProcessDelay", speed -= 1f);
+
+            // At a delay of 2 seconds or less the upgrade point removes itself, which ends further
+            // upgrades.
+            if (PlayerPrefs.GetFloat($"{prefString}_ProcessDelay") <= 2f)
+                Destroy(gameObject);
+            
+            PlayerPrefs.SetInt($"{prefString}_FillAmount", curRemainingPrice);
+        }
+    }
+}

@@ -1,0 +1,235 @@
+using System.Collections;
+using System.Collections.Generic;
+using _Scripts.Managers;
+using DG.Tweening;
+using UnityEngine;
+
+namespace _Scripts.Systems
+{
+    /// <summary>
+    /// Spawns cash notes at the stack position and pays them out while the player stands in this
+    /// trigger.
+    /// </summary>
+    public class CashGenerationSystem : MonoBehaviour
+    {
+        [SerializeField] private GameObject cashPrefab;
+        public List<Transform> cashMade;
+        [SerializeField] private Transform cashStackPos;
+        [SerializeField] private Transform spawnPos;
+
+        [SerializeField] private int cashPerPickUp;
+        [SerializeField] private float tweenDelay;
+        [SerializeField] private float jumpPower;
+
+        [SerializeField] private float yOffset;
+        [SerializeField] private float xOffset;
+        [SerializeField] private float zOffset;
+
+        [SerializeField] private float maxXVal;
+        [SerializeField] private float maxZVal;
+
+        private CashManager cashManager;
+        private AudioManager audioManager;
+        public bool isPlayerTriggering;
+        public bool audioPlayed;
+        private float curXPos;
+        private float curYPos;
+        private float curZPos;
+
+        private void Start()
+        {
+            cashManager = FindObjectOfType<CashManager>();
+            audioManager = FindObjectOfType<AudioManager>();
+        }
+
+        public void AddCash(int amount)
+        {
+            StartCoroutine(SpawnCash(amount));
+        }
+
+        public void AddCashInStart(int amount)
+        {
+            var remaining = amount;
+
+            while (remaining > 0)
+            {
+                // Each note takes 5 off the remainder while at least 5 is left, otherwise 1, but
+                // only one transform is added per note. For example, amount 12 spawns four notes
+                // (5, 5, 1, 1).
+                var value = remaining >= 5 ? 5 : 1;
+                var go = Instantiate(cashPrefab, spawnPos);
+
+                var curTransform = go.transform;
+                curTransform.localPosition = new Vector3(curXPos, curYPos, curZPos);
+                // Starts at zero scale so the note grows to 7 over 0.25s while it jumps.
+                curTransform.localScale = Vector3.zero;
+
+                // The target rises 0.25 for each note already in cashMade, so notes stack. The Add
+                // comes after, so the first note lands at yOffset and the third at yOffset + 0.5.
+                curTransform.DOJump(cashStackPos.position + new Vector3(0, yOffset + cashMade.Count * 0.25f, 0),
+                    jumpPower, 1, 0.5f);
+                curTransform.DOScale(new Vector3(7, 7, 7), 0.25f).SetEase(Ease.Linear);
+
+                cashMade.Add(curTransform);
+                remaining -= value;
+            }
+        }
+
+        private IEnumerator SpawnCash(int amount)
+        {
+            // A false result buys each placed item. A true result pays a flat 5, whatever the
+            // amount.
+            var itemNeedsMore = CashCreationManager.InstanceCashCreation.HasEnoughCash(amount);
+
+            if (!itemNeedsMore)
+            {
+                // With no children an empty array is used, so the loop simply does nothing.
+                foreach (var item in BuildManager.Instance.itemsTransform.childCount > 0
+                    ? BuildManager.Instance.itemsTransform.GetChildren()
+                    : new Transform[] { })
+                {
+                    // Runs for every item, including those then skipped as invalid.
+                    item.GetComponent<StackingInteraction>().LightningOn();
+
+                    if (item.GetComponent<StackingInteraction>().invalid) continue;
+
+                    AudioManager.instance.Play("cashmachine");
+                    CashCreationManager.InstanceCashCreation.BuyItem(item.localPosition);
+                    // BuyItem receives the position before this reset, so these two lines must
+                    // stay in this order.
+                    item.localPosition = new Vector3(-0.14f, 0, -1.7f);
+                    yield return new WaitForSeconds(0.1f);
+                }
+            }
+            else
+            {
+                AddCashWithoutTween();
+            }
+        }
+
+        private void AddCashWithoutTween()
+        {
+            cashManager.AddCash(5);
+        }
+
+        private void AddCashStack()
+        {
+            var cash = Instantiate(cashPrefab, transform.position + new Vector3(0f, 7f, 0f),
+                Quaternion.identity);
+
+            // Notes made here are never added to cashMade. When the player is inside, the new
+            // note's own transform is the jump target used by GiveCashToPlayer.
+            if (!isPlayerTriggering)
+            {
+                cash.transform.DOMove(new Vector3(transform.position.x, 8f,
+                        transform.position.z + Random.Range(-zOffset, zOffset)),
+                    tweenDelay)
+                    .SetEase(Ease.Linear);
+
+                cash.transform.DORotate(new Vector3(90f, 0f, 0f), 0.25f)
+                    .SetEase(Ease.Linear);
+
+                cash.transform.DOScale(new Vector3(7f, 7f, 7f), 0.25f)
+                    .SetEase(Ease.Linear);
+            }
+            else
+            {
+                StartCoroutine(GiveCashToPlayer(cash.transform));
+            }
+        }
+
+        private Transform GetLastCashItem()
+        {
+            // Returns null on an empty list, which ends the IncrementProfits loop.
+            if (cashMade.Count <= 0) return null;
+
+            var lastItem = cashMade[cashMade.Count - 1];
+            return lastItem;
+        }
+
+        private void OnTriggerEnter(Collider other)
+        {
+            if (!other.CompareTag("Player")) return;
+            isPlayerTriggering = true;
+
+            // Pays out at once on entry instead of waiting for the next repeating tick.
+            IncrementProfits();
+
+            // audioPlayed keeps the sound from restarting while the player stays inside.
+            // OnTriggerExit resets it.
+            if (audioPlayed) return;
+
+            audioPlayed = true;
+            audioManager.Play("CashMachine");
+        }
+
+        private void OnTriggerExit(Collider other)
+        {
+            if (!other.CompareTag("Player")) return;
+
+            audioPlayed = false;
+            isPlayerTriggering = false;
+            audioManager.Stop("CashMachine");
+        }
+
+        /// <summary>
+        /// Never ends on its own. It waits a frame while the player is away. While the player is
+        /// present it spawns a note every tweenDelay / 1.5 (0.3 gives 0.2s), and each note is
+        /// destroyed when its jump completes.
+        /// </summary>
+        private IEnumerator GiveCashToPlayer(Transform player)
+        {
+            while (true)
+            {
+                if (!isPlayerTriggering)
+                {
+                    yield return null;
+                    continue;
+                }
+
+                var cash = Instantiate(cashPrefab, transform.position + new Vector3(0f, 7f, 0f),
+                    Quaternion.identity);
+
+                cash.transform.DOJump(player.position + new Vector3(0, 2, 0), jumpPower, 1, tweenDelay)
+                    .SetEase(Ease.Linear)
+                    .OnComplete(() => { Destroy(cash.gameObject); });
+
+                yield return new WaitForSeconds(tweenDelay / 1.5f);
+            }
+        }
+
+        private void OnEnable()
+        {
+            // Both start after 3.2s. OnDisable cancels them, so re-enabling does not register a
+            // second set.
+            InvokeRepeating(nameof(AddCashStack), 3.2f, 0.25f);
+            InvokeRepeating(nameof(IncrementProfits), 3.2f, 0.025f);
+        }
+
+        private void OnDisable()
+        {
+            CancelInvoke(nameof(AddCashStack));
+            CancelInvoke(nameof(IncrementProfits));
+        }
+
+        /// <summary>
+        /// Pays 1 per note, newest first, up to cashPerPickUp per call. With cashPerPickUp 3 and
+        /// two notes it pays 2, then stops on null.
+        /// </summary>
+        private void IncrementProfits()
+        {
+            if (cashMade.Count <= 0) return;
+
+            for (var i = 0; i < cashPerPickUp; i++)
+            {
+                var item = GetLastCashItem();
+
+                if (item == null) break;
+
+                cashManager.AddCash(1);
+                cashMade.Remove(item);
+                Destroy(item.gameObject);
+            }
+        }
+    }
+}

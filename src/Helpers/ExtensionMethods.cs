@@ -15,6 +15,14 @@ namespace _Scripts.Helpers
             canvas.blocksRaycasts = false;
         }
         
+        public static Transform[] GetChildren(this Transform parent)
+        {
+            var children = new Transform[parent.childCount];
+            for (var i = 0; i < children.Length; i++)
+                children[i] = parent.GetChild(i);
+            return children;
+        }
+
         public static void ShowCanvas(this CanvasGroup canvas)
         {
             canvas.alpha = 1f;

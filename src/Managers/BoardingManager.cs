@@ -53,6 +53,11 @@ namespace _Scripts.Managers
         [SerializeField] private Transform trashDropPos;
         [SerializeField] private GameObject[] extraCounters;
         public bool tutorialShown;
+
+        /// <summary>
+        /// Kept in PlayerPrefs once FINISH is reached, so later starts know the tutorial is over.
+        /// </summary>
+        public bool tutorialCompleted => PlayerPrefs.GetInt(nameof(tutorialCompleted), 0) == 1;
         public bool allDropped;
 
         private void Awake()
@@ -70,7 +75,7 @@ namespace _Scripts.Managers
         /// </summary>
         private void HideAllTransforms()
         {
-            EventManager.RemoveListener(GameEvents.CUSTOMER_SERVE, ShowHighlight);
+            EventsManager.RemoveListener(GameEvents.CUSTOMER_SERVE, ShowHighlight);
         }
 
         /// <summary>
@@ -119,7 +124,7 @@ namespace _Scripts.Managers
 
                     // Subscribed here and removed only in HideAllTransforms, so entering ONBOARD
                     // twice before the table target is gone adds a second handler.
-                    EventManager.AddListener(GameEvents.CUSTOMER_SERVE, ShowHighlight);
+                    EventsManager.AddListener(GameEvents.CUSTOMER_SERVE, ShowHighlight);
                     // Extra counters stay hidden for the tutorial and come back in CLEANTABLES.
                     for(int i=0;i<extraCounters.Length;i++)
                     {
@@ -138,7 +143,7 @@ namespace _Scripts.Managers
                     tutorialShown = true;
 
                     // Sound added
-                    SoundSystem.Instance.Play(SoundType.unlock, true);
+                    AudioManager.Instance.PlaySound("Unlock");
 
                     CashManager.Instance.IncrementCash(1000);
 
@@ -156,7 +161,7 @@ namespace _Scripts.Managers
                     missionText.text = "WAIT FOR CUSTOMERS TO ARRIVE";
 
                     // Sound added
-                    SoundSystem.Instance.Play(SoundType.unlock, true);
+                    AudioManager.Instance.PlaySound("Unlock");
 
                     CashManager.Instance.IncrementCash(1000);
                     // Turns off the highlight after 2 s. The call below turns it straight back on
@@ -172,7 +177,7 @@ namespace _Scripts.Managers
                     missionText.text = "CHOOSE THE BURGERS YOU WANT TO MAKE";
 
                     // Sound added
-                    SoundSystem.Instance.Play(SoundType.unlock, true);
+                    AudioManager.Instance.PlaySound("Unlock");
 
                     CashManager.Instance.IncrementCash(1000);
                     DOVirtual.DelayedCall(2f, () => { cameraChanger.EnableHighLightCamera(false, null); });
@@ -187,7 +192,7 @@ namespace _Scripts.Managers
                     CashManager.Instance.IncrementCash(1000);
 
                     // Sound added
-                    SoundSystem.Instance.Play(SoundType.unlock, true);
+                    AudioManager.Instance.PlaySound("Unlock");
 
                     DOVirtual.DelayedCall(2f, () => { cameraChanger.EnableHighLightCamera(false, null); });
                     // The machine is stopped before the soup pick step.
@@ -202,7 +207,7 @@ namespace _Scripts.Managers
                 case BoardingState.TRAYPICK:
 
                     // Sound added
-                    SoundSystem.Instance.Play(SoundType.unlock, true);
+                    AudioManager.Instance.PlaySound("Unlock");
 
                     missionText.text = "GRAB THE HOTDOG TO CUSTOMER!";
                     trayPickTarget.gameObject.SetActive(false);
@@ -251,7 +256,7 @@ namespace _Scripts.Managers
                 case BoardingState.CLEANDISHES:
                     CashManager.Instance.IncrementCash(1000);
                     // Sound added
-                    SoundSystem.Instance.Play(SoundType.unlock, true);
+                    AudioManager.Instance.PlaySound("Unlock");
 
                     missionText.text = "CLEAN DISH!";
                     waypointMarker.target = cleanDishPos;
@@ -269,6 +274,7 @@ namespace _Scripts.Managers
                     break;
                 case BoardingState.FINISH:
                     missionText.text = "ALL DONE!";
+                    PlayerPrefs.SetInt(nameof(tutorialCompleted), 1);
                     waypointMarker.target = hrUnlockPos;
                     arrowPointer.target = hrUnlockPos;
                     CashManager.Instance.IncrementCash(1000);
@@ -358,12 +364,12 @@ namespace _Scripts.Managers
         /// </summary>
         private void OnEnable()
         {
-            EventManager.AddListener(GameEvents.DINE_IN_ORDER_PLACED, CustomerServed);
+            EventsManager.AddListener(GameEvents.DINE_IN_ORDER_PLACED, CustomerServed);
         }
 
         private void OnDisable()
         {
-            EventManager.RemoveListener(GameEvents.DINE_IN_ORDER_PLACED, CustomerServed);
+            EventsManager.RemoveListener(GameEvents.DINE_IN_ORDER_PLACED, CustomerServed);
         }
 
         private void CustomerServed()

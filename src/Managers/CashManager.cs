@@ -37,6 +37,7 @@ namespace _Scripts.Managers
             totalCash -= amount;
             CheckForFloatingErrorForCurCash();
             cashText.text = totalCash.ToString("0");
+            EventsManager.CashUpdated();
         }
         
         public void IncrementCash(int amount)
@@ -44,6 +45,7 @@ namespace _Scripts.Managers
             totalCash += amount;
             CheckForFloatingErrorForCurCash();
             cashText.text = totalCash.ToString("0");
+            EventsManager.CashUpdated();
         }
 
         public int GetTotalCash()

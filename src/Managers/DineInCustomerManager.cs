@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using _Scripts.Helpers;
 using _Scripts.Profiles;
 using _Scripts.Profiles.Customers;
+using _Scripts.Systems;
 using DG.Tweening;
 using UnityEngine;
 
@@ -15,6 +17,11 @@ namespace _Scripts.Managers
         public static DineInCustomerManager Instance;
 
         public List<CustomerProfile> customers;
+
+        /// <summary>
+        /// Seated customers still waiting for their food.
+        /// </summary>
+        public List<CustomerProfile> sittingDineInCustomers;
         [SerializeField] private List<DiningTableProfile> availableTables;
 
         [SerializeField] private CustomerProfile customerPrefab;
@@ -54,14 +61,14 @@ namespace _Scripts.Managers
 
         private void OnEnable()
         {
-            EventManager.AddListener(GameEvents.CUSTOMER_REACHED, SpawnNextCustomer);
-            EventManager.AddListener(GameEvents.CUSTOMER_FOOD_EATEN, PlayAnger);
+            EventsManager.AddListener(GameEvents.CUSTOMER_REACHED, SpawnNextCustomer);
+            EventsManager.AddListener(GameEvents.CUSTOMER_FOOD_EATEN, PlayAnger);
         }
 
         private void OnDisable()
         {
-            EventManager.RemoveListener(GameEvents.CUSTOMER_REACHED, SpawnNextCustomer);
-            EventManager.RemoveListener(GameEvents.CUSTOMER_FOOD_EATEN, PlayAnger);
+            EventsManager.RemoveListener(GameEvents.CUSTOMER_REACHED, SpawnNextCustomer);
+            EventsManager.RemoveListener(GameEvents.CUSTOMER_FOOD_EATEN, PlayAnger);
         }
 
         private void LateUpdate()
@@ -92,6 +99,7 @@ namespace _Scripts.Managers
             Vector3 newPos = spawnPos.position;
 
             CustomerProfile customerProfile = Instantiate(customerPrefab, newPos, spawnPos.rotation);
+            customerProfile.SetReachingAndLeavingPos(reachingOffset, exitingPos);
             // The customer enters the list only after reaching the counter, so the spawn cap in
             // LateUpdate does not count customers still walking in.
             customerProfile.transform.DOMove(transform.position, 1).OnComplete(() =>
@@ -99,7 +107,7 @@ namespace _Scripts.Managers
                 customers.Add(customerProfile);
                 // Each arrival fires CUSTOMER_REACHED, which seats the front of the queue straight
                 // away.
-                EventManager.FireEvent(GameEvents.CUSTOMER_REACHED);
+                EventsManager.FireEvent(GameEvents.CUSTOMER_REACHED);
             });
             customerProfile.transform.DOLookAt(transform.position, 1);
 
@@ -115,7 +123,8 @@ namespace _Scripts.Managers
         {
             CustomerProfile curCustomer = customers[0];
             curCustomer.reachedPoint.transform.position = transform.position;
-            Vector3 tableSeat = availableTables[0].tableSeats[availableTables[0].customersHolding].transform
+            SittingPoint seat = availableTables[0].sittingPoints[availableTables[0].customersHolding];
+            Vector3 tableSeat = seat.transform
                 .position;
             curCustomer.transform.DOMove(curCustomer.reachedPoint.position, 1).OnComplete(() =>
             {
@@ -138,7 +147,7 @@ namespace _Scripts.Managers
                                     curSlip.transform.SetParent(null);
 
                                     Destroy(curCustomer.gameObject);
-                                    EventManager.FireEvent(GameEvents.CUSTOMER_FOR_ANGER);
+                                    EventsManager.FireEvent(GameEvents.CUSTOMER_FOR_ANGER);
                                 });
                             });
                         });
@@ -161,12 +170,14 @@ namespace _Scripts.Managers
                                     // arrivals in the meantime reuse the same front customer and
                                     // seat.
                                     customers.RemoveAt(0);
+                                    curCustomer.SetTableTarget(seat.transform);
+                                    sittingDineInCustomers.Add(curCustomer);
                                     // An empty queue ends the batch and clears the no-seat state
                                     // so spawning can go on.
                                     if (customers.Count == 0)
                                     {
-                                        EventManager.FireEvent(GameEvents.BATCH_COMPLETED);
-                                        EventManager.FireEvent(GameEvents.CUSTOMER_FULL);
+                                        EventsManager.FireEvent(GameEvents.BATCH_COMPLETED);
+                                        EventsManager.FireEvent(GameEvents.CUSTOMER_FULL);
                                         noSeatError.SetActive(false);
                                         noSeats = false;
                                     }
@@ -174,7 +185,7 @@ namespace _Scripts.Managers
                                     curGeneration.accumulatedMass += OrderSpawnerSystem.Instance
                                         .dineInBaseOrder.generation;
 
-                                    EventManager.FireEvent(GameEvents.DINE_IN_ORDER_PLACED);
+                                    EventsManager.FireEvent(GameEvents.DINE_IN_ORDER_PLACED);
                                 });
                             curCustomer.transform.DOLookAt(tableSeat, 0.2f);
                         });
@@ -198,9 +209,14 @@ namespace _Scripts.Managers
                     // The closure reads the list when the tween ends, so it fires only if one
                     // customer is left by then.
                     if (customers.Count == 1)
-                        EventManager.FireEvent(GameEvents.CUSTOMER_REACHED);
+                        EventsManager.FireEvent(GameEvents.CUSTOMER_REACHED);
                 }).SetLink(gameObject);
             }
+        }
+
+        public bool HasCurrentCustomers()
+        {
+            return sittingDineInCustomers.Count > 0;
         }
 
         public void AddTableToTheCounter(DiningTableProfile tableProfile)
@@ -227,7 +243,7 @@ namespace _Scripts.Managers
                     if (DiningOrderManager.Instance.eatingCustomers[i] != null && DiningOrderManager.Instance.eatingCustomers[i].gameObject.activeInHierarchy)
                         {
                             DiningOrderManager.Instance.eatingCustomers[i]
-                                .customerAnimator.Play("Idle_Sit_Troubled");
+                                .customerAnim.Play("Idle_Sit_Troubled");
                         }
                 }
             }).SetLink(gameObject);

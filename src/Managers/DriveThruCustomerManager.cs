@@ -39,18 +39,18 @@ namespace _Scripts.Managers
                 curTimer = 0;
                 // The spawn goes through the event, so every object listening to
                 // UNLOCK_NEW_DRIVE_THRU_CAR reacts as well.
-                EventManager.FireEvent(GameEvents.UNLOCK_NEW_DRIVE_THRU_CAR);
+                EventsManager.FireEvent(GameEvents.UNLOCK_NEW_DRIVE_THRU_CAR);
             }
         }
 
         private void OnEnable()
         {
-            EventManager.AddListener(GameEvents.UNLOCK_NEW_DRIVE_THRU_CAR, SpawnNextCar);
+            EventsManager.AddListener(GameEvents.UNLOCK_NEW_DRIVE_THRU_CAR, SpawnNextCar);
         }
 
         private void OnDisable()
         {
-            EventManager.RemoveListener(GameEvents.UNLOCK_NEW_DRIVE_THRU_CAR, SpawnNextCar);
+            EventsManager.RemoveListener(GameEvents.UNLOCK_NEW_DRIVE_THRU_CAR, SpawnNextCar);
         }
 
         private void SpawnNextCar()
@@ -59,9 +59,9 @@ namespace _Scripts.Managers
             if (cars.Count >= maxCarsAllowed)
                 return;
 
-            // The new car is not added to cars here, so the cap holds only if something else adds
-            // it.
+            // The car counts in cars until it is despawned at the bounds, so the cap holds.
             CarProfile carProiflCar = Instantiate(carPrefab, carSpawnPos.transform.position, carSpawnPos.rotation);
+            cars.Add(carProiflCar);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using _Scripts.Enumerators;
 using UnityEngine;
 
@@ -28,6 +29,29 @@ namespace _Scripts.Managers
         /// for other values.
         /// </summary>
         public static event Action<ResourceType> OnEnterResourceArea;
+
+        /// <summary>
+        /// Listeners of the GameEvents raised with FireEvent, kept per event.
+        /// </summary>
+        private static readonly Dictionary<GameEvents, Action> listeners = new Dictionary<GameEvents, Action>();
+
+        public static void AddListener(GameEvents gameEvent, Action listener)
+        {
+            listeners.TryGetValue(gameEvent, out var current);
+            listeners[gameEvent] = current + listener;
+        }
+
+        public static void RemoveListener(GameEvents gameEvent, Action listener)
+        {
+            if (listeners.TryGetValue(gameEvent, out var current))
+                listeners[gameEvent] = current - listener;
+        }
+
+        public static void FireEvent(GameEvents gameEvent)
+        {
+            if (listeners.TryGetValue(gameEvent, out var current))
+                current?.Invoke();
+        }
 
         /// <summary>
         /// Each wrapper uses ?. so raising with no subscribers does nothing instead of throwing.

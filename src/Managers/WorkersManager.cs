@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using _Scripts.Enumerators;
 using _Scripts.Profiles.Counters;
+using _Scripts.Profiles.Machines;
 using _Scripts.Systems.Worker;
 using UnityEngine;
 using Random = UnityEngine.Random;
@@ -29,6 +32,10 @@ namespace _Scripts.Managers
         [SerializeField] private int maxWorkerAllowed;
         [SerializeField] private Transform[] spawnPositions;
         [SerializeField] private int workersInTheScene;
+
+        private WorkerState curState;
+        private CounterHandlerProfile curCounter;
+        private SinkMachineProfile curSink;
 
         #endregion
 
@@ -84,8 +91,65 @@ namespace _Scripts.Managers
                 Quaternion.identity);
 
             curWorkers.Add(obj.GetComponent<WorkerSystem>());
+            curWorkers[workersInTheScene].SetTrayCounter(CheckForTrayPicking());
             workersInTheScene++;
         }
+
+        #region STATE FUNCTIONS
+
+        public WorkerState GetCurState() => curState;
+
+        public void SetCurState(WorkerState newState) => curState = newState;
+
+        public void CheckState(WorkerState newState) => SetCurState(newState);
+
+        public CounterHandlerProfile GetCurCounter() => curCounter;
+
+        public CounterHandlerProfile GetCurAssembly() => curCounter;
+
+        public SinkMachineProfile GetCurSink() => curSink;
+
+        /// <summary>
+        /// The counter carried items go to: the first receiving one.
+        /// </summary>
+        public CounterHandlerProfile GetHandleForDropping() =>
+            allCounters.Find(x => x.stackingHandler.isReceivingCounter);
+
+        /// <summary>
+        /// Claims the first free counter of that resource; the state says whether one was found.
+        /// </summary>
+        public void CheckStateForCounter(ResourceType resourceType) =>
+            ClaimCounter(x => x.curResourceType == resourceType);
+
+        public void CheckForAssembly(bool isDineIn) =>
+            ClaimCounter(x => x.assemblyType == (isDineIn ? AssemblyType.DineIn : AssemblyType.TakeAway));
+
+        /// <summary>
+        /// Claims the first sink with no worker at it, in the same way.
+        /// </summary>
+        public void CheckStateForSink()
+        {
+            var sink = FindObjectsOfType<SinkMachineProfile>().FirstOrDefault(x => !x.hasWorker);
+            curState = sink ? WorkerState.DoingStuff : WorkerState.WaitingInLine;
+            if (!sink)
+                return;
+
+            sink.hasWorker = true;
+            curSink = sink;
+        }
+
+        private void ClaimCounter(Predicate<CounterHandlerProfile> match)
+        {
+            var counter = allCounters.Find(x => !x.isMarkedByAi && match(x));
+            curState = counter ? WorkerState.DoingStuff : WorkerState.WaitingInLine;
+            if (!counter)
+                return;
+
+            counter.SetWorker(true);
+            curCounter = counter;
+        }
+
+        #endregion
 
         #region COUNTERS FUNCTIONS
 
@@ -118,7 +182,7 @@ namespace _Scripts.Managers
         {
             foreach (var counter in allCounters)
             {
-                if (counter.WorkerAtBusiness)
+                if (counter.isMarkedByAi)
                     continue;
                 if (counter.CounterType == CounterType.DineIn)
                 {
@@ -134,7 +198,7 @@ namespace _Scripts.Managers
         {
             foreach (var counter in allCounters)
             {
-                if (counter.WorkerAtBusiness)
+                if (counter.isMarkedByAi)
                     continue;
                 if (counter.CounterType == CounterType.DriveThru)
                 {
@@ -150,7 +214,7 @@ namespace _Scripts.Managers
         {
             foreach (var counter in allCounters)
             {
-                if (counter.WorkerAtBusiness)
+                if (counter.isMarkedByAi)
                     continue;
                 if (counter.CounterType == CounterType.SoupPackageThrow)
                 {
@@ -171,15 +235,15 @@ namespace _Scripts.Managers
         {
             CounterHandlerProfile counterToReturn;
             if (!allCounters.Find(x=> 
-                    !x.WorkerAtBusiness && x.CounterType == CounterType.TrayPicking))
+                    !x.isMarkedByAi && x.CounterType == CounterType.TrayPicking))
             {
                 Debug.LogError("No tray picking");
                 counterToReturn = allCounters.Find(x=> 
-                    !x.WorkerAtBusiness && x.CounterType == CounterType.TrayPickingTemp);
+                    !x.isMarkedByAi && x.CounterType == CounterType.TrayPickingTemp);
             }
             else
                 counterToReturn = allCounters.Find(x=> 
-                    !x.WorkerAtBusiness && x.CounterType == CounterType.TrayPicking);
+                    !x.isMarkedByAi && x.CounterType == CounterType.TrayPicking);
             
             // With neither type free, null is returned and nothing is claimed.
             if (counterToReturn)
@@ -191,7 +255,7 @@ namespace _Scripts.Managers
         {
             foreach (var counter in allCounters)
             {
-                if (counter.WorkerAtBusiness)
+                if (counter.isMarkedByAi)
                     continue;
                 if (counter.CounterType == CounterType.TrashPickingSeat)
                 {
@@ -207,7 +271,7 @@ namespace _Scripts.Managers
         {
             foreach (var counter in allCounters)
             {
-                if (counter.WorkerAtBusiness)
+                if (counter.isMarkedByAi)
                     continue;
                 if (counter.CounterType == CounterType.TrashThrowOnBin)
                 {

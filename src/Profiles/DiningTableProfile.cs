@@ -1,3 +1,4 @@
+using System.Linq;
 using _Scripts.Helpers;
 using _Scripts.Managers;
 using UnityEngine;
@@ -6,12 +7,15 @@ namespace _Scripts.Profiles
 {
     public class DiningTableProfile : MonoBehaviour
     {
-        [SerializeField] private SittingPoint[] sittingPoints;
+        public SittingPoint[] sittingPoints;
         private DineInCustomerManager customerManager;
+
+        public int customersHolding => sittingPoints.Count(x => x.IsOccupied());
 
         private void Start()
         {
             customerManager = FindObjectOfType<DineInCustomerManager>();
+            customerManager.AddTableToTheCounter(this);
         }
 
         /// <summary>
@@ -22,10 +26,10 @@ namespace _Scripts.Profiles
         {
             for (var i = 0; i < sittingPoints.Length; i++)
             {
-                if (!sittingPoints[i].isOccupied)
+                if (!sittingPoints[i].IsOccupied())
                 {
-                    sittingPoints[i].isOccupied = true;
-                    return sittingPoints[i].sittingPointPos;
+                    sittingPoints[i].UseTheSpot();
+                    return sittingPoints[i].transform;
                 }
             }
 
@@ -40,7 +44,7 @@ namespace _Scripts.Profiles
         {
             for (var i = 0; i < sittingPoints.Length; i++)
             {
-                if (!sittingPoints[i].isOccupied)
+                if (!sittingPoints[i].IsOccupied())
                 {
                     return true;
                 }

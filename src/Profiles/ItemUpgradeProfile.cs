@@ -50,7 +50,7 @@ namespace _Scripts.Profiles
                 if (isMaxLevel)
                     return;
 
-                audioManager.PlayAudioClip("Down");
+                audioManager.PlaySound("Down");
                 return;
             }
 
@@ -59,13 +59,13 @@ namespace _Scripts.Profiles
             upgradeTicks[level - 1].transform.GetChild(0).gameObject.SetActive(false);
             upgradeTicks[level - 1].transform.GetChild(1).gameObject.SetActive(true);
 
-            cashManager.RemoveCash(itemPrice);
-            audioManager.PlayAudioClip("YouPaid");
+            cashManager.DecrementCashAmount(itemPrice);
+            audioManager.PlaySound("YouPaid");
             level++;
             // Price grows by a truncated fraction of itself, e.g. 50 with multiplier 0.5 becomes
             // 75.
             itemPrice += (int) (itemPrice * priceIncrementMultiplier);
-            audioManager.PlayAudioClip(UnityEngine.Random.Range(0, 2) < 1 ? "Ladies" : "ShockingResult");
+            audioManager.PlaySound(UnityEngine.Random.Range(0, 2) < 1 ? "Ladies" : "ShockingResult");
             SetText();
 
             // Level and price are saved after every purchase so a restart resumes at the same
@@ -76,12 +76,12 @@ namespace _Scripts.Profiles
 
         private void OnEnable()
         {
-            CashManager.OnAmountChanged += CheckAffordability;
+            EventsManager.OnCashUpdated += CheckAffordability;
         }
 
         private void OnDisable()
         {
-            CashManager.OnAmountChanged -= CheckAffordability;
+            EventsManager.OnCashUpdated -= CheckAffordability;
         }
 
         private void CheckAffordability()
@@ -98,7 +98,7 @@ namespace _Scripts.Profiles
             
             // Recomputed on every cash change through OnAmountChanged; the blocker covers the
             // button while unaffordable.
-            isAffordable = cashManager.cash >= itemPrice;
+            isAffordable = cashManager.GetTotalCash() >= itemPrice;
             blocker.gameObject.SetActive(!isAffordable);
         }
 

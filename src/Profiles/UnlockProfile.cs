@@ -78,7 +78,7 @@ namespace _Scripts.Profiles
             unlockCol.gameObject.SetActive(false);
             associatedItem.gameObject.SetActive(true);
             associatedItem.transform.DOShakeScale(1, .25f);
-            audioManager.PlayAudioClip("YouPaid");
+            audioManager.PlaySound("YouPaid");
             PlayerPrefs.SetInt(prefsId.ToString(), 1);
             fillerCanvas.SetActive(false);
         }
@@ -86,7 +86,7 @@ namespace _Scripts.Profiles
         private IEnumerator StartTakingCashFromPlayer(Transform player)
         {
             // Stops when unlocked, when cash reaches zero, or when enough has been paid.
-            while (!isUnlocked && cashManager.cash > 0 && curRemainingPrice < itemPrice)
+            while (!isUnlocked && cashManager.GetTotalCash() > 0 && curRemainingPrice < itemPrice)
             {
                 var cashPrefabClone = Instantiate(cashPrefab, player.position, Quaternion.identity);
                 
@@ -100,13 +100,13 @@ namespace _Scripts.Profiles
                 curRemainingPrice += Random.Range(25, 50);
                 
                 if(!audioPlayed)
-                    audioManager.PlayAudioClip("YouPaid");
+                    audioManager.PlaySound("YouPaid");
                 
                 audioPlayed = false;
 
                 // Fill can pass 1 on the last step, since progress is not capped here.
                 priceFiller.fillAmount = (float) curRemainingPrice / itemPrice;
-                cashManager.RemoveCash(Random.Range(25, 50));
+                cashManager.DecrementCashAmount(Random.Range(25, 50));
 
                 if (!isPlayerTriggering)
                     yield break;

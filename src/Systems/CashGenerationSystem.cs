@@ -1,5 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
+using _Scripts.Helpers;
 using _Scripts.Managers;
 using DG.Tweening;
 using UnityEngine;
@@ -12,6 +14,13 @@ namespace _Scripts.Systems
     /// </summary>
     public class CashGenerationSystem : MonoBehaviour
     {
+        [SerializeField] private CashType cashType;
+
+        /// <summary>
+        /// Cash owed to this pile that DropMoney has not put down as notes yet.
+        /// </summary>
+        public int accumulatedMass;
+
         [SerializeField] private GameObject cashPrefab;
         public List<Transform> cashMade;
         [SerializeField] private Transform cashStackPos;
@@ -40,6 +49,24 @@ namespace _Scripts.Systems
         {
             cashManager = FindObjectOfType<CashManager>();
             audioManager = FindObjectOfType<AudioManager>();
+        }
+
+        public static CashGenerationSystem GetGenerationIns(CashType type)
+        {
+            return FindObjectsOfType<CashGenerationSystem>().FirstOrDefault(x => x.cashType == type);
+        }
+
+        /// <summary>
+        /// Puts the owed cash on the pile as notes and clears it; with playSound the cash machine
+        /// sound marks the drop.
+        /// </summary>
+        public void DropMoney(bool playSound)
+        {
+            AddCashInStart(accumulatedMass);
+            accumulatedMass = 0;
+
+            if (playSound)
+                audioManager.PlaySound("CashMachine");
         }
 
         public void AddCash(int amount)
@@ -93,7 +120,7 @@ namespace _Scripts.Systems
 
                     if (item.GetComponent<StackingInteraction>().invalid) continue;
 
-                    AudioManager.instance.Play("cashmachine");
+                    AudioManager.Instance.PlaySound("CashMachine");
                     CashCreationManager.InstanceCashCreation.BuyItem(item.localPosition);
                     // BuyItem receives the position before this reset, so these two lines must
                     // stay in this order.
@@ -109,7 +136,7 @@ namespace _Scripts.Systems
 
         private void AddCashWithoutTween()
         {
-            cashManager.AddCash(5);
+            cashManager.IncrementCash(5);
         }
 
         private void AddCashStack()
@@ -160,7 +187,7 @@ namespace _Scripts.Systems
             if (audioPlayed) return;
 
             audioPlayed = true;
-            audioManager.Play("CashMachine");
+            audioManager.PlaySound("CashMachine");
         }
 
         private void OnTriggerExit(Collider other)
@@ -213,12 +240,12 @@ namespace _Scripts.Systems
         }
 
         /// <summary>
-        /// Pays 1 per note, newest first, up to cashPerPickUp per call. With cashPerPickUp 3 and
-        /// two notes it pays 2, then stops on null.
+        /// Pays 1 per note, newest first, up to cashPerPickUp per call, while the player stands in
+        /// the pile. With cashPerPickUp 3 and two notes it pays 2, then stops on null.
         /// </summary>
         private void IncrementProfits()
         {
-            if (cashMade.Count <= 0) return;
+            if (cashMade.Count <= 0 || !isPlayerTriggering) return;
 
             for (var i = 0; i < cashPerPickUp; i++)
             {
@@ -226,7 +253,7 @@ namespace _Scripts.Systems
 
                 if (item == null) break;
 
-                cashManager.AddCash(1);
+                cashManager.IncrementCash(1);
                 cashMade.Remove(item);
                 Destroy(item.gameObject);
             }

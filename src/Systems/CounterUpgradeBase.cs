@@ -1,4 +1,5 @@
 using _Scripts.Managers;
+using DG.Tweening;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -22,6 +23,24 @@ namespace _Scripts.Systems
         protected CashManager CashManager;
         protected AudioManager AudioManager;
         protected bool AudioPlayed;
+
+        [SerializeField] protected bool isUpgraded;
+        [SerializeField] protected bool isStartPriceCompleted;
+        [SerializeField] protected ParticleSystem unLockFX;
+        [SerializeField] protected Transform animationsSection;
+        [SerializeField] protected Transform cashTweenPos;
+        [SerializeField] protected float tweenDelay;
+        [SerializeField] protected Ease easeType;
+        [SerializeField] protected float speed;
+
+        /// <summary>
+        /// The counter's own prefs key, which subclasses extend for their saved values.
+        /// </summary>
+        [SerializeField] protected string PrefString;
+        [SerializeField] protected PerksProfile perksProfile;
+        [SerializeField] protected Transform extraCashPos;
+        [SerializeField] protected int perkMoney;
+        protected bool isClose;
 
         protected virtual void Start()
         {

@@ -123,14 +123,14 @@ namespace _Scripts.Systems
             // capacity.
             if(isForAI) return;
             
-            UpgradeManager.OnPlayerBackpackIncrementBtnClicked += IncrementCapacityPlayer;
+            EventsManager.OnIncrementLimitPlayer += IncrementCapacityPlayer;
         }
         
         private void OnDisable()
         {
             if(isForAI) return;
             
-            UpgradeManager.OnPlayerBackpackIncrementBtnClicked -= IncrementCapacityPlayer;
+            EventsManager.OnIncrementLimitPlayer -= IncrementCapacityPlayer;
         }
         
         private void IncrementCapacityPlayer() => capacity += incrementAmount;

@@ -1,3 +1,5 @@
+using System.Collections;
+using _Scripts.Enumerators;
 using _Scripts.Managers;
 using Il2CppDummyDll;
 using UnityEngine;
@@ -30,6 +32,18 @@ namespace _Scripts.Profiles.Counters
 		[FieldOffset(Offset = "0x1C")]
 		private WorkersManager workersManager;
 
+		public CounterType CounterType;
+		public ResourceType curResourceType;
+		public AssemblyType assemblyType;
+		public Transform targetPosForWorkers;
+		public bool workerHasStartedToWork;
+
+		/// <summary>
+		/// What the counter makes, one every workInterval once a worker has started it.
+		/// </summary>
+		[SerializeField] private GameObject itemPrefab;
+		[SerializeField] private float workInterval;
+
 		/// <summary>
 		/// Runs before the first frame and after every Awake in the scene, so other managers have
 		/// already initialised.
@@ -38,6 +52,53 @@ namespace _Scripts.Profiles.Counters
 		[Address(RVA = "0xBD4408", Offset = "0xBD4408", VA = "0xBD4408")]
 		private void Start()
 		{
+			workersManager = FindObjectOfType<WorkersManager>();
+			workersManager.AddNewCounter(this);
+		}
+
+		/// <summary>
+		/// Busy once a worker has claimed it or its work is running.
+		/// </summary>
+		public bool IsBusy()
+		{
+			return isMarkedByAi || workerHasStartedToWork;
+		}
+
+		public void SetWorker(bool hasWorker)
+		{
+			isMarkedByAi = hasWorker;
+		}
+
+		public IEnumerator Assembly()
+		{
+			return Produce();
+		}
+
+		public IEnumerator AddCups()
+		{
+			return Produce();
+		}
+
+		public IEnumerator StartProcessing()
+		{
+			return Produce();
+		}
+
+		/// <summary>
+		/// Puts a new item on the stack every workInterval while a worker has the counter; each
+		/// one is a stock update.
+		/// </summary>
+		private IEnumerator Produce()
+		{
+			while (isMarkedByAi)
+			{
+				yield return new WaitForSeconds(workInterval);
+
+				var item = Instantiate(itemPrefab, pivotPos.position, Quaternion.identity).transform;
+				stackingHandler.AddToStack(item);
+				stackingHandler.grabbables.Add(item);
+				GameMediator.Instance._actions.StockUpdateAction?.Invoke();
+			}
 		}
 	}
 }

@@ -1,6 +1,7 @@
 using System.Collections;
 using _Scripts.Managers;
 using _Scripts.Systems;
+using DG.Tweening;
 using Il2CppDummyDll;
 using UnityEngine;
 
@@ -61,12 +62,14 @@ namespace _Scripts.Profiles.Counters
 		[Address(RVA = "0xBD45AC", Offset = "0xBD45AC", VA = "0xBD45AC")]
 		private void Awake()
 		{
+			dineInCustomerManager = FindObjectOfType<DineInCustomerManager>();
 		}
 
 		[Token(Token = "0x60000ED")]
 		[Address(RVA = "0xBD46E0", Offset = "0xBD46E0", VA = "0xBD46E0")]
 		private void Start()
 		{
+			helperObject.SetActive(hasAHelper);
 		}
 
 		/// <summary>
@@ -76,18 +79,30 @@ namespace _Scripts.Profiles.Counters
 		[Address(RVA = "0xBD4740", Offset = "0xBD4740", VA = "0xBD4740")]
 		private void LateUpdate()
 		{
+			// Serving runs only while a helper works here or the player stands at the food stack.
+			if (!hasAHelper && !foodStack.isPlayerTriggering)
+				return;
+
+			curTimer += Time.deltaTime;
+			if (curTimer < servingTime)
+				return;
+
+			curTimer = 0;
+			ServeTheCustomer();
 		}
 
 		[Token(Token = "0x60000EF")]
 		[Address(RVA = "0xBD47BC", Offset = "0xBD47BC", VA = "0xBD47BC")]
 		private void ServeTheCustomer()
 		{
+			GiveToDineInCustomer(foodStack, trayStack);
 		}
 
 		[Token(Token = "0x60000F0")]
 		[Address(RVA = "0xBD47E4", Offset = "0xBD47E4", VA = "0xBD47E4")]
 		private void GiveToDineInCustomer(StackingHandler food, StackingHandler tray)
 		{
+			StartCoroutine(DroppingCoroutineDineIn(food, tray));
 		}
 
 		/// <summary>
@@ -97,13 +112,39 @@ namespace _Scripts.Profiles.Counters
 		[Address(RVA = "0xBD4804", Offset = "0xBD4804", VA = "0xBD4804")]
 		private IEnumerator DroppingCoroutineDineIn(StackingHandler food, StackingHandler tray)
 		{
-			return null;
+			// The front seated customer gets the top food and a tray, once both stacks hold one.
+			if (!dineInCustomerManager.HasCurrentCustomers() || food.grabbables.Count <= 0 || tray.grabbables.Count <= 0)
+				yield break;
+
+			var customer = dineInCustomerManager.sittingDineInCustomers[0];
+			dineInCustomerManager.sittingDineInCustomers.RemoveAt(0);
+
+			var foodItem = food.GetLastSoupItem();
+			var trayItem = tray.GetLastSoupItem();
+			food.grabbables.Remove(foodItem);
+			tray.grabbables.Remove(trayItem);
+
+			trayItem.DOJump(customer.stackPos.position, 1f, 1, 0.25f);
+			foodItem.DOJump(customer.stackPos.position + Vector3.up * 0.25f, 1f, 1, 0.25f);
+			yield return new WaitForSeconds(0.25f);
+
+			trayItem.SetParent(customer.stackPos);
+			foodItem.SetParent(customer.stackPos);
+			trayItem.GetComponent<TrayProfile>()?.EnableCleanTray();
+			customer.trayItem = trayItem;
+			customer.foodItem = foodItem;
+			customer.EnableIk();
+
+			cashGenerationSystem.DropMoney(true);
+			EventsManager.FireEvent(GameEvents.CUSTOMER_SERVE);
+			EventsManager.DineInCustomerServed();
 		}
 
 		[Token(Token = "0x60000F2")]
 		[Address(RVA = "0xBD0CC8", Offset = "0xBD0CC8", VA = "0xBD0CC8")]
 		public void UpgradeTheItem()
 		{
+			servingTime *= 0.9f;
 		}
 	}
 }

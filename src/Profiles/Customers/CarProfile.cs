@@ -1,6 +1,7 @@
 using System.Collections;
 using Cinemachine;
 using DG.Tweening;
+using _Scripts.Managers;
 using Lean.Pool;
 using UnityEngine;
 using UnityEngine.UI;
@@ -76,6 +77,7 @@ namespace _Scripts.Profiles.Customers
                 // The flags are cleared before despawn so a pooled car starts fresh on reuse.
                 turnTaken = false;
                 hasReached = false;
+                DriveThruCustomerManager.Instance.cars.Remove(this);
                 this.gameObject.SetActive(false);
                 LeanPool.Despawn(this.gameObject);
             }

@@ -27,6 +27,7 @@ namespace _Scripts.Profiles.Machines
         private BoardingManager tut;
 
         public bool hasWorker;
+        public Transform workerTask;
         public bool isPlayerTriggering;
         private float curTimer;
         private bool animPlayed;
@@ -112,6 +113,7 @@ namespace _Scripts.Profiles.Machines
                         // The parent changes right away while the jump is still playing, so stack
                         // counts update before the dish lands.
                         dish.parent = cleanStack.stackPos;
+                        PrefsAccess.Instance.IntPrefs[$"CleaningDishes{prefsId}"] = cleanStack.stackPos.childCount;
                         GameManager.Instance.Vibrate();
 
                         curTimer = 0;
@@ -148,6 +150,11 @@ namespace _Scripts.Profiles.Machines
                 workingVfx.SetActive(false); 
                 animPlayed = !animPlayed;
             }
+        }
+
+        public void ActivateMainMachine()
+        {
+            machinePivot.gameObject.SetActive(true);
         }
 
         public void UpgradeTheItem()

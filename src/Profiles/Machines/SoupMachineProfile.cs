@@ -26,6 +26,9 @@ namespace _Scripts.Profiles.Machines
         [SerializeField] private Image workingFillerImage;
         [SerializeField] private GameObject maxText;
         [SerializeField] private Collider triggeringCol;
+        [SerializeField] private GameObject[] additionalMachines;
+
+        public bool isMainMachineActive => machinePivot.gameObject.activeSelf;
         
         private float curTimer;
         private string prefKey;
@@ -153,6 +156,21 @@ namespace _Scripts.Profiles.Machines
             if (!other.gameObject.CompareTag("Player")) return;
             // Soup later spawns at the collider saved here, which is the player's.
             triggeringCol = other;
+        }
+
+        public void ActivateMainMachine()
+        {
+            machinePivot.gameObject.SetActive(true);
+        }
+
+        /// <summary>
+        /// Each call sets up the next additional machine that is not running yet.
+        /// </summary>
+        public void ActivateAdditionalMachine()
+        {
+            var machine = System.Array.Find(additionalMachines, x => !x.activeSelf);
+            if (machine != null)
+                machine.SetActive(true);
         }
 
         public void UpgradeTheItem()

@@ -22,8 +22,8 @@ namespace _Scripts.Profiles.Upgrades
 
         private void Awake()
         {
-            cashManager = CashManager.Instance;
-            audioManager = AudioManager.Instance;
+            CashManager = CashManager.Instance;
+            AudioManager = AudioManager.Instance;
             
             // A soup machine takes precedence when both are set.
             prefString = soupMachine ? "SoupMachine" : "SinkMachine";
@@ -60,7 +60,7 @@ namespace _Scripts.Profiles.Upgrades
             if (sinkMachine)
                 sinkMachine.ActivateMainMachine();
 
-            audioManager.PlayAudioClip("Bubbles");
+            AudioManager.PlaySound("Bubbles");
             ResetThePriceAfterUpgrade();
         }
 
@@ -71,7 +71,7 @@ namespace _Scripts.Profiles.Upgrades
             
             if (other.CompareTag("Player"))
             {
-                isPlayerTriggering = true;
+                IsPlayerInTrigger = true;
                 StartCoroutine(StartTakingCashFromPlayer(other.transform));
             }
         }
@@ -81,13 +81,13 @@ namespace _Scripts.Profiles.Upgrades
             if(isUpgraded)
                 return;
             
-            isPlayerTriggering = false;
+            IsPlayerInTrigger = false;
         }
 
         private System.Collections.IEnumerator StartTakingCashFromPlayer(Transform player)
         {
             // Uses <= so the loop can still run once progress equals the price.
-            while (!isUpgraded && cashManager.cash > 0 && curRemainingPrice <= itemPrice)
+            while (!isUpgraded && CashManager.GetTotalCash() > 0 && CurRemainingPrice <= upgradePrice)
             {
                 var cashPrefabClone = Instantiate(cashPrefab, player.position, Quaternion.identity,
                     animationsSection);
@@ -97,26 +97,26 @@ namespace _Scripts.Profiles.Upgrades
 
                 yield return new WaitForSeconds(tweenDelay);
 
-                audioManager.PlayAudioClip("YouPaid");
+                AudioManager.PlaySound("YouPaid");
 
-                curRemainingPrice += Random.Range(15, 35);
+                CurRemainingPrice += Random.Range(15, 35);
 
                 // Capped at the price so the fill never passes 1 and the upgrade triggers on this
                 // step.
-                if (curRemainingPrice >= itemPrice)
-                    curRemainingPrice = itemPrice;
+                if (CurRemainingPrice >= upgradePrice)
+                    CurRemainingPrice = upgradePrice;
 
-                priceFiller.fillAmount = (float) curRemainingPrice / itemPrice;
+                priceFiller.fillAmount = (float) CurRemainingPrice / upgradePrice;
                 // The cash removed is drawn separately from the progress added, both between 15
                 // and 34.
-                cashManager.RemoveCash(Random.Range(15, 35));
+                CashManager.DecrementCashAmount(Random.Range(15, 35));
 
-                PlayerPrefs.SetInt($"{prefString}_FillAmount", curRemainingPrice);
+                PlayerPrefs.SetInt($"{prefString}_FillAmount", CurRemainingPrice);
 
-                if (curRemainingPrice >= itemPrice)
+                if (CurRemainingPrice >= upgradePrice)
                     UpgradeTheCounter();
 
-                if (!isPlayerTriggering)
+                if (!IsPlayerInTrigger)
                     yield break;
             }
         }
@@ -129,7 +129,7 @@ namespace _Scripts.Profiles.Upgrades
         {
             PlayerPrefs.SetInt($"{prefString}_Lower", PlayerPrefs.GetInt($"{prefString}_Lower") - 50);
             PlayerPrefs.SetInt($"{prefString}_Upper", PlayerPrefs.GetInt($"{prefString}_Upper") - 50);
-            PlayerPrefs.SetInt($"{prefString}_Price", itemPrice = Random.Range(
+            PlayerPrefs.SetInt($"{prefString}_Price", upgradePrice = Random.Range(
                 PlayerPrefs.GetInt($"{prefString}_Lower"), PlayerPrefs.GetInt($"{prefString}_Upper")));
             
             // Each soup upgrade cuts the process delay by one second.
@@ -141,7 +141,7 @@ namespace _Scripts.Profiles.Upgrades
             if (PlayerPrefs.GetFloat($"{prefString}_ProcessDelay") <= 2f)
                 Destroy(gameObject);
             
-            PlayerPrefs.SetInt($"{prefString}_FillAmount", curRemainingPrice);
+            PlayerPrefs.SetInt($"{prefString}_FillAmount", CurRemainingPrice);
         }
     }
 }

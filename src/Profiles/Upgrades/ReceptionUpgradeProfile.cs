@@ -1,4 +1,5 @@
 using System.Collections;
+using _Scripts.Managers;
 using _Scripts.Profiles.Counters;
 using _Scripts.Systems;
 using Cinemachine;
@@ -25,6 +26,16 @@ namespace _Scripts.Profiles.Upgrades
             // The bundle key extends the base PrefString, so each counter keeps its own bundle
             // count.
             prefString = $"{PrefString}_cashBundle";
+        }
+
+        private void OnEnable()
+        {
+            EventsManager.OnIncrementProfits += UpgradeTheCounter;
+        }
+
+        private void OnDisable()
+        {
+            EventsManager.OnIncrementProfits -= UpgradeTheCounter;
         }
 
         protected override void UpgradeTheCounter()
@@ -88,7 +99,7 @@ namespace _Scripts.Profiles.Upgrades
             isClose = false;
             perksProfile.StartTextDisplay(false);
             // Leaving clears isClose, which ends the collection loop after its current note.
-            isPlayerTriggering = false;
+            IsPlayerInTrigger = false;
         }
 
         private IEnumerator StartTakingCashFromPlayer(Transform player)

@@ -1,4 +1,5 @@
 using _Scripts.Enumerators;
+using _Scripts.Helpers;
 using _Scripts.Managers;
 using _Scripts.Profiles.Counters;
 using _Scripts.Profiles.ProductProfiles;
@@ -114,13 +115,13 @@ namespace _Scripts.Systems.Player
         private void OnEnable()
         {
             CounterHandler.OnPlayerHandlingCounter += StopMovement;
-            UpgradeManager.OnPlayerSpeedIncrementBtnClicked += IncreaseSpeed;
+            EventsManager.OnIncrementSpeedPlayer += IncreaseSpeed;
         }
         
         private void OnDisable()
         {
             CounterHandler.OnPlayerHandlingCounter -= StopMovement;
-            UpgradeManager.OnPlayerSpeedIncrementBtnClicked -= IncreaseSpeed;
+            EventsManager.OnIncrementSpeedPlayer -= IncreaseSpeed;
         }
 
         /// <summary>

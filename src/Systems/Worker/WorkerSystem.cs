@@ -161,22 +161,22 @@ namespace _Scripts.Systems.Worker
         {
             // Destination and stopping distance are set every frame; remainingDistance may still
             // hold the previous path's value until the agent recomputes.
-            agentSettings.destination = workersManager.GetHandleForDropping().dropPoint.position;
+            agentSettings.destination = workersManager.GetHandleForDropping().pivotPos.position;
             agentSettings.stoppingDistance = accuracy;
             if(agentSettings.remainingDistance <= agentSettings.stoppingDistance) workerAnim.SetBool(Move, false);
             else workerAnim.SetBool(Move, true);
             
-            var point = transform.position - workersManager.GetHandleForDropping().dropPoint.position;
+            var point = transform.position - workersManager.GetHandleForDropping().pivotPos.position;
             point = Vector3.Normalize(point);
             var newRot = Quaternion.LookRotation(point);
             // The drop point faces away from the worker, turned a further 80 degrees around the
             // vertical axis.
             newRot *= Quaternion.Euler(0f, 80, 0f);
-            workersManager.GetHandleForDropping().dropPoint.transform.rotation = newRot;
+            workersManager.GetHandleForDropping().pivotPos.transform.rotation = newRot;
             
             // Dropping starts every frame this runs, whether or not the worker has arrived, so
             // several drop coroutines can overlap.
-            stackingSystem.StartDropping(curCounterToHandle.stackingHandler);
+            stackingSystem.StartDropping(workersManager.GetHandleForDropping().stackingHandler);
         }
 
         private void MoveToTarget()
@@ -212,7 +212,7 @@ namespace _Scripts.Systems.Worker
                             idleVfx.SetActive(false);
                         }
                         
-                        if(stackingSystem.GetStackedItemsCount() == 0)
+                        if(curCounterToHandle.stackingHandler.grabbables.Count == 0)
                         {
                             workerAnim.SetBool(Move, false);
                             return;
@@ -230,7 +230,7 @@ namespace _Scripts.Systems.Worker
                             idleVfx.SetActive(false);
                         }
                         
-                        if(stackingSystem.GetStackedItemsCount() == 0)
+                        if(curCounterToHandle.stackingHandler.grabbables.Count == 0)
                         {
                             workerAnim.SetBool(Move, false);
                             return;
@@ -270,9 +270,9 @@ namespace _Scripts.Systems.Worker
                             }
                         }
 
-                        // With nothing carried, the worker stops animating and waits; stacking
-                        // starts only once it already holds items.
-                        if (stackingSystem.GetStackedItemsCount() == 0)
+                        // With nothing made yet, the worker stops animating and waits; stacking
+                        // starts once the counter holds items.
+                        if (curCounterToHandle.stackingHandler.grabbables.Count == 0)
                         {
                             workerAnim.SetBool(Move, false);
                             return;
@@ -283,6 +283,8 @@ namespace _Scripts.Systems.Worker
             }
         }
         
+        public void SetTrayCounter(CounterHandlerProfile counter) => curCounterToHandle = counter;
+
         public void SetStateToDefault() => workersManager.SetCurState(WorkerState.DoingStuff);
 
         public void CheckForState(WorkerState newState) => workersManager.CheckState(newState);
@@ -291,12 +293,12 @@ namespace _Scripts.Systems.Worker
         {
             // Enabling any worker resets the shared state for all workers to DoingStuff.
             workersManager.SetCurState(WorkerState.DoingStuff);
-            UpgradeManager.OnWorkerSpeedIncrementBtnClicked += IncrementWorkerSpeed;
+            EventsManager.OnIncrementSpeedWorker += IncrementWorkerSpeed;
         }
         
         private void OnDisable()
         {
-            UpgradeManager.OnWorkerSpeedIncrementBtnClicked -= IncrementWorkerSpeed;
+            EventsManager.OnIncrementSpeedWorker -= IncrementWorkerSpeed;
         }
 
         private void IncrementWorkerSpeed()

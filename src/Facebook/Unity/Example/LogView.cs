@@ -24,7 +24,10 @@ namespace Facebook.Unity.Example
             this.ButtonLabel = "Clear Events";
             this.Label = "Events";
 
-            this.LabelOnlyButtons();
+            if (this.LabelOnlyButtons())
+            {
+                events.Clear();
+            }
 
             // Entries are numbered from 1 in the order they were added.
             int count = 0;

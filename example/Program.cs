@@ -1,0 +1,134 @@
+// The start: plays Unity's part for one restaurant. It builds the scene from the game's own components with
+// their serialized fields set by name (what a scene file does), then reads commands from standard input and
+// runs frames for each, printing the HUD after every command. No game logic lives here.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using _Scripts;
+using _Scripts.Helpers;
+using _Scripts.Managers;
+using _Scripts.Profiles;
+using _Scripts.Profiles.Counters;
+using _Scripts.Profiles.Customers;
+using _Scripts.Profiles.Machines;
+using _Scripts.Profiles.Upgrades;
+using _Scripts.Systems;
+using _Scripts.Systems.Player;
+using _Scripts.Systems.Worker;
+using _Scripts.TestingFolder;
+using Cinemachine;
+using EasyMobile;
+using RootMotion.FinalIK;
+using TMPro;
+using UnityEngine;
+using UnityEngine.AI;
+using UnityEngine.UI;
+
+internal static class Program
+{
+    private static FloatingJoystick joystick => Restaurant.Joystick;
+
+    private static void Main()
+    {
+        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+        Restaurant.Build();
+        Host.Step();
+
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            line = line.Trim();
+            if (line.Length == 0 || line.StartsWith("#")) continue;
+            Console.WriteLine("> " + line);
+            Run(line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries));
+            PrintHud();
+        }
+    }
+
+    private static void Run(string[] cmd)
+    {
+        switch (cmd[0])
+        {
+            case "walk":
+                joystick.Direction = new Vector2(F(cmd[1]), F(cmd[2].Split(' ')[0]));
+                Host.Run(F(cmd[2].Split(' ')[1]));
+                joystick.Direction = Vector2.zero;
+                Host.Step();
+                break;
+            case "wait":
+                Host.Run(F(cmd[1]));
+                break;
+            case "click":
+                Host.Press(string.Join(" ", cmd.Skip(1)));
+                Host.Run(0.1f);
+                PrintGui();
+                break;
+            case "type":
+                Host.Type(cmd[1].Replace('_', ' '), cmd.Length > 2 ? cmd[2] : "");
+                Host.Run(0.1f);
+                PrintGui();
+                break;
+            case "call":
+                Call(cmd[1], cmd[2].Split(' ', 2));
+                Host.Run(0.1f);
+                break;
+            default:
+                Console.WriteLine("unknown command " + cmd[0]);
+                break;
+        }
+    }
+
+    /// <summary>
+    /// What a uGUI button's OnClick or a later script calls: a method of the component with that type name (or
+    /// on the GameObject with that name), a static method of that type, or one on its static Instance.
+    /// </summary>
+    private static void Call(string objectName, string[] methodAndArg)
+    {
+        var type = typeof(BoardingManager).Assembly.GetTypes().Concat(typeof(SupersonicWisdomPlugin).Assembly.GetTypes())
+            .FirstOrDefault(t => t.Name == objectName);
+        object target = type != null && typeof(Component).IsAssignableFrom(type)
+            ? Host.Objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent(type)).FirstOrDefault(c => c != null)
+            : (object) type?.GetProperty("Instance")?.GetValue(null);
+        var method = (target?.GetType() ?? type)?.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
+            .FirstOrDefault(m => m.Name == methodAndArg[0] && m.GetParameters().Length == methodAndArg.Length - 1);
+        if (method == null)
+        {
+            Console.WriteLine($"no {objectName}.{methodAndArg[0]}");
+            return;
+        }
+
+        var args = method.GetParameters().Select(p => p.ParameterType.IsEnum
+            ? Enum.Parse(p.ParameterType, methodAndArg[1])
+            : Convert.ChangeType(methodAndArg[1], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
+        method.Invoke(method.IsStatic ? null : target, args);
+    }
+
+    /// <summary>
+    /// The log view's entries and any red validation message, as the screens draw them.
+    /// </summary>
+    private static void PrintGui()
+    {
+        foreach (var line in Host.GuiLines.Where(l => l.Contains("(red)") || (l.StartsWith("Button: ") && char.IsDigit(l[8]))))
+            Console.WriteLine("    GUI " + line);
+    }
+
+    private static void PrintHud()
+    {
+        var p = Restaurant.Find<PlayerMovement>().transform.position;
+        var dineIn = Restaurant.Find<DineInCustomerManager>();
+        Console.WriteLine($"HUD cash={Restaurant.CashText.text} mission=\"{Restaurant.MissionText.text}\"");
+        Console.WriteLine($"    player=({p.x:0.0}, {p.z:0.0}) carrying={Restaurant.Find<PlayerMovement>().GetComponent<StackingSystem>().stackingHandler.grabbables.Count}" +
+                          $" pile={Restaurant.Find<CashGenerationSystem>().cashMade.Count} queue={dineIn.customers.Count}" +
+                          $" seated={dineIn.sittingDineInCustomers.Count} eating={Restaurant.Find<DiningOrderManager>().eatingCustomers.Count}" +
+                          $" doneFood={Restaurant.Named("DoneFood").GetComponent<StackingHandler>().grabbables.Count}" +
+                          $" soups={Restaurant.Named("SoupStack").transform.childCount} dirty={Restaurant.Named("DirtyStack").transform.childCount}" +
+                          $" clean={Restaurant.Named("CleanStack").transform.childCount} cars={Restaurant.Find<DriveThruCustomerManager>().cars.Count}" +
+                          $" workers={string.Join(",", Host.Objects.Select(o => o.GetComponent<WorkerSystem>()).Where(w => w != null && w.gameObject.activeInHierarchy).Select(w => $"({w.transform.position.x:0.0}, {w.transform.position.z:0.0}) carrying {w.GetComponent<StackingSystem>().GetStackedItemsCount()}"))}" +
+                          $" extraCash={Restaurant.Named("ExtraCash").transform.childCount} made={Restaurant.Named("GrillStack").GetComponent<StackingHandler>().grabbables.Count}" +
+                          $" panels=player:{Restaurant.Named("PlayerPanel").GetComponent<CanvasGroup>().alpha} worker:{Restaurant.Named("WorkerPanel").GetComponent<CanvasGroup>().alpha}");
+    }
+
+    private static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+}

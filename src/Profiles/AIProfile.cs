@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace _Scripts.Profiles
+{
+    /// <summary>
+    /// Marks the AI part of a machine's worker figure; a bought worker has it removed.
+    /// </summary>
+    public class AIProfile : MonoBehaviour
+    {
+    }
+}

@@ -262,7 +262,7 @@ public static class Restaurant
         // The machines, south
         var soupMachine = Obj("SoupMachine", -4, -6);
         var soupStack = Stack("SoupStack", -4, -6, soupMachine);
-        var soupProfile = Add<SoupMachineProfile>(soupMachine, "prefId", 1, "machinePivot", Obj("SoupPivot", -4, -6, soupMachine).transform,
+        var soupProfile = Add<SoupMachineProfile>(soupMachine, "prefId", 1, "machinePivot", Obj("SoupPivot", -4, -6, soupMachine, active: false).transform,
             "workingDelay", 1.5f, "freeSyncDelay", 2f, "changeInSize", 1.1f, "originalSize", 1f, "foodProfile", soup,
             "workingVfx", Obj("SoupVfx", -4, -6, soupMachine, active: false), "stackingHandler", soupStack,
             "workingFillerImage", Obj("SoupFiller", -4, -6, soupMachine).AddComponent<Image>(), "maxText", Obj("MaxText", -4, -6, soupMachine),

@@ -140,7 +140,7 @@ public static class Restaurant
         Zone(car, 1f, false);
         Add<CarProfile>(car, "carCheckingPos", Obj("Front", 0, 0.8f, car).transform,
             "graphics", new[] { Obj("Sedan", 0, 0, car), Obj("Van", 0, 0, car) },
-            "carLayer", (LayerMask) (1 << 8), "moveSpeed", 4f, "turnDelay", 0.5f, "checkingDistance", 3f);
+            "carLayer", (LayerMask) (1 << 8), "moveSpeed", 4f, "turnDelay", 0.5f, "checkingDistance", 10f);
         var worker = Prefab("Worker");
         Zone(worker, 0.8f, false);
         var workerSystem = Add<WorkerSystem>(worker, "workerAnim", worker.AddComponent<Animator>(),

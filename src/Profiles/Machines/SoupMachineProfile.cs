@@ -80,8 +80,6 @@ namespace _Scripts.Profiles.Machines
         {
             if (workingVfx.activeSelf)
             {
-                curTimer += Time.deltaTime;
-
                 if (curTimer >= freeSyncDelay)
                 {
                     machinePivot.transform.DOScale(Vector3.one * originalSize, 0.1f);

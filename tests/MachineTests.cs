@@ -1,0 +1,106 @@
+using _Scripts;
+using _Scripts.Helpers;
+using _Scripts.Profiles;
+using _Scripts.Profiles.Machines;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class MachineTests : SceneTest
+    {
+        private static Transform Soups => Named("SoupStack").transform;
+
+        [Fact]
+        public void AtItsLimitTheSoupMachineShowsMaxAndAddsASoupEveryWorkingDelay()
+        {
+            Host.Run(1.6f);
+            Assert.Equal(1, Soups.childCount);
+            Assert.True(Named("MaxText").activeSelf);
+            Assert.True(Named("SoupVfx").activeSelf);
+            Host.Run(1.5f);
+            Assert.Equal(2, Soups.childCount);
+            Assert.Equal(2 * 0.25f, Soups.GetChild(1).localPosition.y, 3);
+        }
+
+        [Fact]
+        public void BelowItsLimitTheSoupMachineWaits()
+        {
+            Host.Set(Find<SoupMachineProfile>(), "soupMakingLimit", 5);
+            Host.Run(3.1f);
+            Assert.Equal(0, Soups.childCount);
+            Assert.False(Named("MaxText").activeSelf);
+        }
+
+        [Fact]
+        public void EachUpgradeSpeedsTheSoupMachineUpByWhatWasSaved()
+        {
+            var machine = Find<SoupMachineProfile>();
+            Assert.Equal(0.02f, PrefsAccess.Instance.FloatPrefs["SoupDecreasing1"], 4);
+            machine.UpgradeTheItem();
+            Assert.Equal(1.48f, Host.Get<float>(machine, "workingDelay"), 4);
+            Assert.Equal(0.04f, PrefsAccess.Instance.FloatPrefs["SoupDecreasing1"], 4);
+
+            machine.ActivateMainMachine();
+            Assert.True(machine.isMainMachineActive);
+            machine.ActivateAdditionalMachine();
+            Assert.True(Named("SecondPot").activeSelf);
+        }
+
+        [Fact]
+        public void TheSinkWashesOneDirtyDishAtATimeWhileThePlayerStaysThere()
+        {
+            var washing = Output(() => StandAt("Sink", 0.6f));
+            Assert.Equal(1, Named("CleanStack").transform.childCount);
+            Assert.Equal(2, Named("DirtyStack").transform.childCount);
+            Assert.True(Named("SinkVfx").activeSelf);
+            Assert.Contains("[device] vibrate", washing);
+            Assert.Equal(1, PrefsAccess.Instance.IntPrefs["CleaningDishes1"]);
+
+            StandAt("OnBoard", 2);
+            Assert.Equal(2, Named("DirtyStack").transform.childCount);
+            Assert.False(Named("SinkVfx").activeSelf);
+        }
+
+        [Fact]
+        public void ABoughtSinkWorkerKeepsOnlyItsAnimatorAndTheTutorialsEndRestoresCleanDishes()
+        {
+            Host.Reset();
+            PlayerPrefs.SetInt("Worker1", 1);
+            PlayerPrefs.SetInt("CleaningDishes1", 2);
+            Restaurant.Build();
+            Host.Step();
+            var worker = Named("SinkWorker");
+            Assert.Null(worker.GetComponent<AIProfile>());
+            Assert.Null(worker.GetComponent<VanityControl>());
+            Assert.True(worker.GetComponent<Animator>().enabled);
+            Assert.True(Find<SinkMachineProfile>().hasWorker);
+            Assert.Equal(0, Named("CleanStack").transform.childCount);
+
+            Host.Reset();
+            PlayerPrefs.SetInt("tutorialCompleted", 1);
+            PlayerPrefs.SetInt("CleaningDishes1", 2);
+            Restaurant.Build();
+            Host.Step();
+            Assert.Equal(2, Named("CleanStack").transform.childCount);
+            Assert.Equal(2 * 0.25f, Named("CleanStack").transform.GetChild(1).localPosition.y, 3);
+        }
+
+        [Fact]
+        public void TheTextureScrollsOnlyAfterMoveSetter()
+        {
+            var quad = new GameObject("Belt");
+            var renderer = quad.AddComponent<MeshRenderer>();
+            renderer.sharedMaterial = new Material();
+            var scroll = Host.Set(quad.AddComponent<TextureAnimate>(), "renderer", renderer);
+            scroll.speedX = 2;
+            Host.Set(scroll, "curMultiplier", 0.5f);
+            Host.Run(1);
+            Assert.Equal(Vector2.zero, renderer.material.GetTextureOffset("_MainTex"));
+
+            scroll.MoveSetter(true);
+            Host.Run(1);
+            Assert.Equal(1f, renderer.material.GetTextureOffset("_MainTex").x, 1);
+        }
+    }
+}

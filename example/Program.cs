@@ -2,29 +2,17 @@
 // their serialized fields set by name (what a scene file does), then reads commands from standard input and
 // runs frames for each, printing the HUD after every command. No game logic lives here.
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
-using _Scripts;
-using _Scripts.Helpers;
 using _Scripts.Managers;
 using _Scripts.Profiles;
-using _Scripts.Profiles.Counters;
-using _Scripts.Profiles.Customers;
-using _Scripts.Profiles.Machines;
-using _Scripts.Profiles.Upgrades;
 using _Scripts.Systems;
 using _Scripts.Systems.Player;
 using _Scripts.Systems.Worker;
 using _Scripts.TestingFolder;
-using Cinemachine;
 using EasyMobile;
-using RootMotion.FinalIK;
-using TMPro;
 using UnityEngine;
-using UnityEngine.AI;
-using UnityEngine.UI;
 
 internal static class Program
 {
@@ -81,8 +69,8 @@ internal static class Program
     }
 
     /// <summary>
-    /// What a uGUI button's OnClick or a later script calls: a method of the component with that type name (or
-    /// on the GameObject with that name), a static method of that type, or one on its static Instance.
+    /// What a uGUI button's OnClick or a later script calls: a method of the active component with that type name,
+    /// a static method of that type, or one on its static Instance; or a public field of that component.
     /// </summary>
     private static void Call(string objectName, string[] methodAndArg)
     {
@@ -93,6 +81,14 @@ internal static class Program
             : (object) type?.GetProperty("Instance")?.GetValue(null);
         var method = (target?.GetType() ?? type)?.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
             .FirstOrDefault(m => m.Name == methodAndArg[0] && m.GetParameters().Length == methodAndArg.Length - 1);
+        var field = target?.GetType().GetField(methodAndArg[0]);
+        if (method == null && field != null && methodAndArg.Length == 2)
+        {
+            // A public field, as an Inspector value or another script would set it.
+            field.SetValue(target, Convert.ChangeType(methodAndArg[1], field.FieldType, CultureInfo.InvariantCulture));
+            return;
+        }
+
         if (method == null)
         {
             Console.WriteLine($"no {objectName}.{methodAndArg[0]}");
@@ -118,15 +114,20 @@ internal static class Program
     {
         var p = Restaurant.Find<PlayerMovement>().transform.position;
         var dineIn = Restaurant.Find<DineInCustomerManager>();
-        Console.WriteLine($"HUD cash={Restaurant.CashText.text} mission=\"{Restaurant.MissionText.text}\"");
+        Console.WriteLine($"HUD cash={Restaurant.CashText.text} mission=\"{Restaurant.MissionText.text}\"" +
+                          $" table={(Restaurant.Named("Table").activeSelf ? "open" : "locked")} hr={(Restaurant.Named("HR").activeSelf ? "open" : "locked")}" +
+                          $" soupMachine={(Restaurant.Named("SoupPivot").activeSelf ? "set up" : "not set up")}" +
+                          $" waypoint={Restaurant.Find<WaypointMarker>().target?.name} arrow={(Restaurant.Named("Arrow").activeSelf ? "shown" : "hidden")}");
         Console.WriteLine($"    player=({p.x:0.0}, {p.z:0.0}) carrying={Restaurant.Find<PlayerMovement>().GetComponent<StackingSystem>().stackingHandler.grabbables.Count}" +
                           $" pile={Restaurant.Find<CashGenerationSystem>().cashMade.Count} queue={dineIn.customers.Count}" +
                           $" seated={dineIn.sittingDineInCustomers.Count} eating={Restaurant.Find<DiningOrderManager>().eatingCustomers.Count}" +
+                          $" cleanError={Restaurant.Find<DiningOrderManager>().cleanError.activeSelf}" +
                           $" doneFood={Restaurant.Named("DoneFood").GetComponent<StackingHandler>().grabbables.Count}" +
                           $" soups={Restaurant.Named("SoupStack").transform.childCount} dirty={Restaurant.Named("DirtyStack").transform.childCount}" +
-                          $" clean={Restaurant.Named("CleanStack").transform.childCount} cars={Restaurant.Find<DriveThruCustomerManager>().cars.Count}" +
+                          $" clean={Restaurant.Named("CleanStack").transform.childCount}" +
+                          $" cars at z=[{string.Join(", ", Restaurant.Find<DriveThruCustomerManager>().cars.Select(c => c.transform.position.z.ToString("0.0")))}]" +
                           $" workers={string.Join(",", Host.Objects.Select(o => o.GetComponent<WorkerSystem>()).Where(w => w != null && w.gameObject.activeInHierarchy).Select(w => $"({w.transform.position.x:0.0}, {w.transform.position.z:0.0}) carrying {w.GetComponent<StackingSystem>().GetStackedItemsCount()}"))}" +
-                          $" extraCash={Restaurant.Named("ExtraCash").transform.childCount} made={Restaurant.Named("GrillStack").GetComponent<StackingHandler>().grabbables.Count}" +
+                          $" extraCash={Restaurant.Named("ExtraCash").transform.childCount}" +
                           $" panels=player:{Restaurant.Named("PlayerPanel").GetComponent<CanvasGroup>().alpha} worker:{Restaurant.Named("WorkerPanel").GetComponent<CanvasGroup>().alpha}");
     }
 

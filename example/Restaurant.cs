@@ -186,7 +186,7 @@ public static class Restaurant
         var player = Obj("Player", 0, 0, tag: "Player");
         Zone(player, 1f, false);
         Add<PlayerAnimation>(player, "playerAnim", player.AddComponent<Animator>());
-        Add<PlayerMovement>(player, "rb", player.AddComponent<Rigidbody>(), "speed", 5f, "turnSpeed", 30f, "animLerpSpeed", 3f,
+        Add<PlayerMovement>(player, "rb", player.AddComponent<Rigidbody>(), "speed", 5f, "turnSpeed", 90f, "animLerpSpeed", 3f,
             "incrementAmount", 2f, "playerAnimation", player.GetComponent<PlayerAnimation>(), "joystick", Joystick);
         var playerStack = Stack("PlayerStack", 0, 0, player);
         Add<StackingSystem>(player, "stackingPos", playerStack.transform, "stackedItems", new List<Transform>(), "capacity", 5,
@@ -205,7 +205,7 @@ public static class Restaurant
         Add<DineInCustomerManager>(counter, "customers", new List<CustomerProfile>(), "sittingDineInCustomers", new List<CustomerProfile>(),
             "availableTables", new List<DiningTableProfile>(), "customerPrefab", customer.GetComponent<CustomerProfile>(),
             "maxCustomersAtOnce", 2, "spawnPos", Obj("CustomerSpawn", 0, 20).transform, "exitingPos", Obj("CustomerExit", 10, 20).transform,
-            "noSeatError", Obj("NoSeatError", 0, 10, active: false), "customerPlacingOffset", 1f, "spawnDelay", 6f, "startSystem", true);
+            "noSeatError", Obj("NoSeatError", 0, 10, active: false), "customerPlacingOffset", 1f, "spawnDelay", 8f, "startSystem", true);
         var door = Obj("Door", 0, 15);
         door.AddComponent<BoxCollider>().size = new Vector3(4, 2, 1);
         door.GetComponent<BoxCollider>().isTrigger = true;
@@ -309,7 +309,7 @@ public static class Restaurant
         var grill = Obj("Grill", 12, -4);
         Add<CounterHandlerProfile>(grill, "pivotPos", grill.transform, "stackingHandler", Stack("GrillStack", 12, -4, grill),
             "CounterType", CounterType.SoupMachine, "curResourceType", _Scripts.Enumerators.ResourceType.Burger,
-            "targetPosForWorkers", Obj("GrillSpot", 12, -3, grill).transform, "itemPrefab", soup, "workInterval", 1f);
+            "targetPosForWorkers", Obj("GrillSpot", 12, -3, grill).transform, "itemPrefab", soup, "workInterval", 3f);
         var trayCounter = Obj("TrayCounter", 14, -4);
         Add<CounterHandlerProfile>(trayCounter, "pivotPos", trayCounter.transform, "stackingHandler", Stack("TrayCounterStack", 14, -4, trayCounter),
             "CounterType", CounterType.TrayPicking, "curResourceType", _Scripts.Enumerators.ResourceType.Burger,

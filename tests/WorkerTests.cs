@@ -30,7 +30,7 @@ namespace Tests
         public void AWorkerWalksToItsCounterStartsItOnceAndDropsWhatItMade()
         {
             EventsManager.AddWorkerEvent();
-            var printed = Output(() => Host.Run(4));
+            var printed = Output(() => Host.Run(7));
             var worker = Workers.Single();
             var grill = Counter("Grill");
             Assert.True(grill.workerHasStartedToWork);

@@ -54,6 +54,11 @@ namespace Tests
             tutorial.SetState(BoardingState.HRUNLOCK);
             Assert.True(Arrow.activeSelf);
             Assert.Equal(Named("HRUnlock").transform, Waypoint);
+
+            tutorial.SetNextStateAs(UnlockType.StorageWashers);
+            Assert.Equal(Named("Sink").transform, Waypoint);
+            tutorial.SetNextStateAs(UnlockType.StorageCounters);
+            Assert.Equal(Named("Reception").transform, Find<ArrowPointer>().target);
         }
 
         [Fact]

@@ -160,7 +160,7 @@ namespace _Scripts.Managers
 
         /// <summary>
         /// Unlike the other lookups, this one skips counters by IsBusy() rather than
-        /// WorkerAtBusiness.
+        /// isMarkedByAi.
         /// </summary>
         public CounterHandlerProfile CheckForSoupMachine()
         {

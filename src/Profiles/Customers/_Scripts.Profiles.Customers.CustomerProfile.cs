@@ -1,7 +1,6 @@
 using _Scripts.Customers;
 using _Scripts.Helpers;
 using _Scripts.Managers;
-using DG.Tweening;
 using Il2CppDummyDll;
 using RootMotion.FinalIK;
 using UnityEngine;

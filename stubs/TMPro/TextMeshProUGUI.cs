@@ -1,22 +1,23 @@
 // Stand-in for TextMesh Pro (TMPro): TMP_Text and TextMeshProUGUI keep the text and its color.
 using UnityEngine;
 
-namespace TMPro;
-
-public class TMP_Text : Behaviour
+namespace TMPro
 {
-    private string content = "";
-
-    /// <summary>Never null: setting null stores "".</summary>
-    public string text
+    public class TMP_Text : Behaviour
     {
-        get => content;
-        set => content = value ?? "";
+        private string content = "";
+
+        /// <summary>Never null: setting null stores "".</summary>
+        public string text
+        {
+            get => content;
+            set => content = value ?? "";
+        }
+
+        public Color color { get; set; } = Color.white;
     }
 
-    public Color color { get; set; } = Color.white;
-}
-
-public class TextMeshProUGUI : TMP_Text
-{
+    public class TextMeshProUGUI : TMP_Text
+    {
+    }
 }

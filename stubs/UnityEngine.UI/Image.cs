@@ -1,16 +1,17 @@
 // Stand-in for Unity UI (UnityEngine.UI): Image, with its fill amount and tint color.
-namespace UnityEngine.UI;
-
-public class Image : Behaviour
+namespace UnityEngine.UI
 {
-    private float fill = 1f;
-
-    /// <summary>Clamped to 0..1, as in Unity.</summary>
-    public float fillAmount
+    public class Image : Behaviour
     {
-        get => fill;
-        set => fill = Mathf.Clamp01(value);
-    }
+        private float fill = 1f;
 
-    public Color color { get; set; } = Color.white;
+        /// <summary>Clamped to 0..1, as in Unity.</summary>
+        public float fillAmount
+        {
+            get => fill;
+            set => fill = Mathf.Clamp01(value);
+        }
+
+        public Color color { get; set; } = Color.white;
+    }
 }

@@ -4,201 +4,202 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace UnityEngine;
-
-public struct Bounds
+namespace UnityEngine
 {
-    public Vector3 center;
-    public Vector3 extents;
-
-    public Bounds(Vector3 center, Vector3 size)
+    public struct Bounds
     {
-        this.center = center;
-        extents = size * 0.5f;
-    }
+        public Vector3 center;
+        public Vector3 extents;
 
-    public Vector3 size => extents * 2f;
-    public Vector3 min => center - extents;
-    public Vector3 max => center + extents;
-
-    public bool Intersects(Bounds o) => Math.Abs(center.x - o.center.x) <= extents.x + o.extents.x
-        && Math.Abs(center.y - o.center.y) <= extents.y + o.extents.y && Math.Abs(center.z - o.center.z) <= extents.z + o.extents.z;
-}
-
-public class Collider : Component
-{
-    public bool isTrigger;
-    public Vector3 center;
-    public Vector3 size = Vector3.one;
-
-    public bool enabled { get; set; } = true;
-
-    /// <summary>World box: the local center through the transform, half-extents scaled by lossyScale.</summary>
-    public Bounds bounds
-    {
-        get
+        public Bounds(Vector3 center, Vector3 size)
         {
-            var s = transform.lossyScale;
-            var half = Vector3.Scale(LocalHalfExtents(), new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)));
-            return new Bounds(transform.TransformPoint(center), half * 2f);
+            this.center = center;
+            extents = size * 0.5f;
         }
+
+        public Vector3 size => extents * 2f;
+        public Vector3 min => center - extents;
+        public Vector3 max => center + extents;
+
+        public bool Intersects(Bounds o) => Math.Abs(center.x - o.center.x) <= extents.x + o.extents.x
+            && Math.Abs(center.y - o.center.y) <= extents.y + o.extents.y && Math.Abs(center.z - o.center.z) <= extents.z + o.extents.z;
     }
 
-    internal virtual Vector3 LocalHalfExtents() => size * 0.5f;
-}
-
-public class BoxCollider : Collider
-{
-}
-
-public class SphereCollider : Collider
-{
-    public float radius = 0.5f;
-
-    internal override Vector3 LocalHalfExtents() => Vector3.one * radius;
-}
-
-/// <summary>A capsule along Y: radius around it, height along it.</summary>
-public class CapsuleCollider : Collider
-{
-    public float radius = 0.5f;
-    public float height = 2f;
-
-    internal override Vector3 LocalHalfExtents() => new Vector3(radius, Math.Max(radius, height * 0.5f), radius);
-}
-
-/// <summary>Plain state: MovePosition and MoveRotation set the transform at once; nothing is simulated.</summary>
-public class Rigidbody : Component
-{
-    public Vector3 velocity;
-    public bool isKinematic;
-    public bool useGravity = true;
-
-    public void MovePosition(Vector3 position) => transform.position = position;
-    public void MoveRotation(Quaternion rotation) => transform.rotation = rotation;
-}
-
-public struct LayerMask
-{
-    private static readonly string[] BuiltIn = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" };
-    private static readonly string[] names = new string[32];
-
-    static LayerMask()
+    public class Collider : Component
     {
-        ResetNames();
-    }
+        public bool isTrigger;
+        public Vector3 center;
+        public Vector3 size = Vector3.one;
 
-    public int value { get; set; }
+        public bool enabled { get; set; } = true;
 
-    public static implicit operator int(LayerMask m) => m.value;
-    public static implicit operator LayerMask(int value) => new LayerMask { value = value };
-
-    /// <summary>Host API (not Unity): names a layer, as the project's tag manager would.</summary>
-    public static void SetLayerName(int layer, string name) => names[layer] = name;
-
-    public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
-    public static int NameToLayer(string name) => Array.IndexOf(names, name);
-    public static int GetMask(params string[] layerNames) => layerNames.Select(NameToLayer).Where(l => l >= 0).Aggregate(0, (m, l) => m | (1 << l));
-
-    internal static void ResetNames()
-    {
-        Array.Clear(names);
-        BuiltIn.CopyTo(names, 0);
-    }
-}
-
-public struct RaycastHit
-{
-    public Collider collider;
-    public Vector3 point;
-    public float distance;
-
-    public Transform transform => collider != null ? collider.transform : null;
-}
-
-public static class Physics
-{
-    private static Dictionary<long, (Collider a, Collider b)> touching = new Dictionary<long, (Collider, Collider)>();
-
-    public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = -1) =>
-        Raycast(origin, direction, out _, maxDistance, layerMask);
-
-    /// <summary>
-    /// The nearest enabled collider on an active object whose layer is in the mask, hit within maxDistance;
-    /// as in Unity, a box that contains the origin is not hit.
-    /// </summary>
-    public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = -1)
-    {
-        hitInfo = default;
-        var dir = direction.normalized;
-        foreach (var c in Active().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0))
+        /// <summary>World box: the local center through the transform, half-extents scaled by lossyScale.</summary>
+        public Bounds bounds
         {
-            var box = c.bounds;
-            float near = float.NegativeInfinity, far = float.PositiveInfinity;
-            Slab(origin.x, dir.x, box.min.x, box.max.x, ref near, ref far);
-            Slab(origin.y, dir.y, box.min.y, box.max.y, ref near, ref far);
-            Slab(origin.z, dir.z, box.min.z, box.max.z, ref near, ref far);
-            if (near <= far && near >= 0f && near <= maxDistance && (hitInfo.collider == null || near < hitInfo.distance))
-                hitInfo = new RaycastHit { collider = c, point = origin + dir * near, distance = near };
-        }
-        return hitInfo.collider != null;
-    }
-
-    /// <summary>Narrows [near, far] to where the ray is between min and max on one axis (empty if it never is).</summary>
-    private static void Slab(float o, float d, float min, float max, ref float near, ref float far)
-    {
-        if (Math.Abs(d) < 1e-9f)
-        {
-            if (o < min || o > max)
-                (near, far) = (float.PositiveInfinity, float.NegativeInfinity);
-            return;
-        }
-        float t1 = (min - o) / d, t2 = (max - o) / d;
-        near = Math.Max(near, Math.Min(t1, t2));
-        far = Math.Min(far, Math.Max(t1, t2));
-    }
-
-    private static List<Collider> Active() =>
-        Host.components.OfType<Collider>().Where(c => !c.destroyed && c.enabled && c.gameObject.activeInHierarchy).ToList();
-
-    /// <summary>
-    /// Pairs of boxes that touch, one of them a trigger, on different GameObjects: OnTriggerExit for pairs that
-    /// stopped (or whose collider went away), then OnTriggerEnter for new pairs and OnTriggerStay for the others.
-    /// </summary>
-    internal static void CheckTriggers()
-    {
-        var live = Active();
-        var boxes = live.Select(c => c.bounds).ToArray();
-        var now = new Dictionary<long, (Collider, Collider)>();
-        for (int i = 0; i < live.Count; i++)
-        {
-            for (int j = i + 1; j < live.Count; j++)
+            get
             {
-                Collider a = live[i], b = live[j];
-                if ((a.isTrigger || b.isTrigger) && !ReferenceEquals(a.gameObject, b.gameObject) && boxes[i].Intersects(boxes[j]))
-                    now[a.id < b.id ? ((long)a.id << 32) | (uint)b.id : ((long)b.id << 32) | (uint)a.id] = (a, b);
+                var s = transform.lossyScale;
+                var half = Vector3.Scale(LocalHalfExtents(), new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)));
+                return new Bounds(transform.TransformPoint(center), half * 2f);
             }
         }
-        var before = touching;
-        touching = now;
-        foreach (var pair in before.Where(p => !now.ContainsKey(p.Key)))
-            Notify(pair.Value.a, pair.Value.b, Host.Msg.OnTriggerExit);
-        foreach (var pair in now)
-            Notify(pair.Value.Item1, pair.Value.Item2, before.ContainsKey(pair.Key) ? Host.Msg.OnTriggerStay : Host.Msg.OnTriggerEnter);
+
+        internal virtual Vector3 LocalHalfExtents() => size * 0.5f;
     }
 
-    /// <summary>Every MonoBehaviour on each side's active GameObject (disabled ones too, as in Unity) gets the other collider.</summary>
-    private static void Notify(Collider a, Collider b, Host.Msg msg)
+    public class BoxCollider : Collider
     {
-        foreach (var (receiver, other) in new[] { (a, b), (b, a) })
+    }
+
+    public class SphereCollider : Collider
+    {
+        public float radius = 0.5f;
+
+        internal override Vector3 LocalHalfExtents() => Vector3.one * radius;
+    }
+
+    /// <summary>A capsule along Y: radius around it, height along it.</summary>
+    public class CapsuleCollider : Collider
+    {
+        public float radius = 0.5f;
+        public float height = 2f;
+
+        internal override Vector3 LocalHalfExtents() => new Vector3(radius, Math.Max(radius, height * 0.5f), radius);
+    }
+
+    /// <summary>Plain state: MovePosition and MoveRotation set the transform at once; nothing is simulated.</summary>
+    public class Rigidbody : Component
+    {
+        public Vector3 velocity;
+        public bool isKinematic;
+        public bool useGravity = true;
+
+        public void MovePosition(Vector3 position) => transform.position = position;
+        public void MoveRotation(Quaternion rotation) => transform.rotation = rotation;
+    }
+
+    public struct LayerMask
+    {
+        private static readonly string[] BuiltIn = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" };
+        private static readonly string[] names = new string[32];
+
+        static LayerMask()
         {
-            foreach (var mb in receiver.gameObject.components.OfType<MonoBehaviour>().ToArray())
-            {
-                if (!mb.destroyed && mb.gameObject.activeInHierarchy)
-                    Host.Send(mb, msg, other);
-            }
+            ResetNames();
+        }
+
+        public int value { get; set; }
+
+        public static implicit operator int(LayerMask m) => m.value;
+        public static implicit operator LayerMask(int value) => new LayerMask { value = value };
+
+        /// <summary>Host API (not Unity): names a layer, as the project's tag manager would.</summary>
+        public static void SetLayerName(int layer, string name) => names[layer] = name;
+
+        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
+        public static int NameToLayer(string name) => Array.IndexOf(names, name);
+        public static int GetMask(params string[] layerNames) => layerNames.Select(NameToLayer).Where(l => l >= 0).Aggregate(0, (m, l) => m | (1 << l));
+
+        internal static void ResetNames()
+        {
+            Array.Clear(names);
+            BuiltIn.CopyTo(names, 0);
         }
     }
 
-    internal static void Clear() => touching.Clear();
+    public struct RaycastHit
+    {
+        public Collider collider;
+        public Vector3 point;
+        public float distance;
+
+        public Transform transform => collider != null ? collider.transform : null;
+    }
+
+    public static class Physics
+    {
+        private static Dictionary<long, (Collider a, Collider b)> touching = new Dictionary<long, (Collider, Collider)>();
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = -1) =>
+            Raycast(origin, direction, out _, maxDistance, layerMask);
+
+        /// <summary>
+        /// The nearest enabled collider on an active object whose layer is in the mask, hit within maxDistance;
+        /// as in Unity, a box that contains the origin is not hit.
+        /// </summary>
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = -1)
+        {
+            hitInfo = default;
+            var dir = direction.normalized;
+            foreach (var c in Active().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0))
+            {
+                var box = c.bounds;
+                float near = float.NegativeInfinity, far = float.PositiveInfinity;
+                Slab(origin.x, dir.x, box.min.x, box.max.x, ref near, ref far);
+                Slab(origin.y, dir.y, box.min.y, box.max.y, ref near, ref far);
+                Slab(origin.z, dir.z, box.min.z, box.max.z, ref near, ref far);
+                if (near <= far && near >= 0f && near <= maxDistance && (hitInfo.collider == null || near < hitInfo.distance))
+                    hitInfo = new RaycastHit { collider = c, point = origin + dir * near, distance = near };
+            }
+            return hitInfo.collider != null;
+        }
+
+        /// <summary>Narrows [near, far] to where the ray is between min and max on one axis (empty if it never is).</summary>
+        private static void Slab(float o, float d, float min, float max, ref float near, ref float far)
+        {
+            if (Math.Abs(d) < 1e-9f)
+            {
+                if (o < min || o > max)
+                    (near, far) = (float.PositiveInfinity, float.NegativeInfinity);
+                return;
+            }
+            float t1 = (min - o) / d, t2 = (max - o) / d;
+            near = Math.Max(near, Math.Min(t1, t2));
+            far = Math.Min(far, Math.Max(t1, t2));
+        }
+
+        private static List<Collider> Active() =>
+            Host.components.OfType<Collider>().Where(c => !c.destroyed && c.enabled && c.gameObject.activeInHierarchy).ToList();
+
+        /// <summary>
+        /// Pairs of boxes that touch, one of them a trigger, on different GameObjects: OnTriggerExit for pairs that
+        /// stopped (or whose collider went away), then OnTriggerEnter for new pairs and OnTriggerStay for the others.
+        /// </summary>
+        internal static void CheckTriggers()
+        {
+            var live = Active();
+            var boxes = live.Select(c => c.bounds).ToArray();
+            var now = new Dictionary<long, (Collider, Collider)>();
+            for (int i = 0; i < live.Count; i++)
+            {
+                for (int j = i + 1; j < live.Count; j++)
+                {
+                    Collider a = live[i], b = live[j];
+                    if ((a.isTrigger || b.isTrigger) && !ReferenceEquals(a.gameObject, b.gameObject) && boxes[i].Intersects(boxes[j]))
+                        now[a.id < b.id ? ((long)a.id << 32) | (uint)b.id : ((long)b.id << 32) | (uint)a.id] = (a, b);
+                }
+            }
+            var before = touching;
+            touching = now;
+            foreach (var pair in before.Where(p => !now.ContainsKey(p.Key)))
+                Notify(pair.Value.a, pair.Value.b, Host.Msg.OnTriggerExit);
+            foreach (var pair in now)
+                Notify(pair.Value.Item1, pair.Value.Item2, before.ContainsKey(pair.Key) ? Host.Msg.OnTriggerStay : Host.Msg.OnTriggerEnter);
+        }
+
+        /// <summary>Every MonoBehaviour on each side's active GameObject (disabled ones too, as in Unity) gets the other collider.</summary>
+        private static void Notify(Collider a, Collider b, Host.Msg msg)
+        {
+            foreach (var (receiver, other) in new[] { (a, b), (b, a) })
+            {
+                foreach (var mb in receiver.gameObject.components.OfType<MonoBehaviour>().ToArray())
+                {
+                    if (!mb.destroyed && mb.gameObject.activeInHierarchy)
+                        Host.Send(mb, msg, other);
+                }
+            }
+        }
+
+        internal static void Clear() => touching.Clear();
+    }
 }

@@ -254,14 +254,7 @@ namespace _Scripts.Profiles.Customers
 		[Address(RVA = "0xBD35CC", Offset = "0xBD35CC", VA = "0xBD35CC")]
 		private void ReachedCounter()
 		{
-			// Waiting too long in the queue makes the customer angry once.
-			timerForChaos += Time.deltaTime;
-			if (!isAngry && timerForChaos >= chaosDelay)
-			{
-				isAngry = true;
-				PlayRandomAngerParticles();
-			}
-
+			WaitForChaos();
 			customerAnim.SetBool(Move, Vector3.Distance(transform.position, reachedPoint.position) > checkingDistance);
 		}
 
@@ -278,13 +271,21 @@ namespace _Scripts.Profiles.Customers
 			customerAnim.SetBool(Move, false);
 			customerAnim.SetBool(Sit, true);
 
-			// Seated, it waits for the tray; waiting too long makes it angry once.
+			// Seated, it waits for the tray.
 			if (foodItem != null)
 			{
 				SetStateToServing();
 				return;
 			}
 
+			WaitForChaos();
+		}
+
+		/// <summary>
+		/// Waiting longer than chaosDelay, in the queue or at the table, makes the customer angry once.
+		/// </summary>
+		private void WaitForChaos()
+		{
 			timerForChaos += Time.deltaTime;
 			if (!isAngry && timerForChaos >= chaosDelay)
 			{

@@ -11,7 +11,6 @@ namespace _Scripts
         public static GameManager Instance;
 
         public PersonalValues PersonalValues;
-        [SerializeField] private bool vibrationOn = true;
 
         private void Awake()
         {
@@ -20,8 +19,7 @@ namespace _Scripts
 
         public void Vibrate()
         {
-            if (vibrationOn)
-                Handheld.Vibrate();
+            Handheld.Vibrate();
         }
     }
 

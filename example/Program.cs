@@ -49,7 +49,9 @@ internal static class Program
                 Host.Run(F(cmd[1]));
                 break;
             case "click":
-                Host.Press(string.Join(" ", cmd.Skip(1)));
+                // The drawn button whose label, less its end spaces (an input line can't keep them), is LABEL.
+                var label = string.Join(" ", cmd.Skip(1));
+                Host.Press(Host.GuiLines.FirstOrDefault(l => l.StartsWith("Button: ") && l[8..].TrimEnd() == label)?[8..] ?? label);
                 Host.Run(0.1f);
                 PrintGui();
                 break;

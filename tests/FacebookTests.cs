@@ -29,26 +29,17 @@ namespace Tests
             .First(c => c.GetType().Name == "AppEvents"), field);
 
         [Fact]
-        public void ALoggedEventIsSentAndListedInTheLogViewUnderItsName()
+        public void ALoggedEventAndAPurchaseAreSent()
         {
             Type("Event Name", "level_up");
             Type("Value to Sum", "3");
             Type("Parameters", "{\"level\": 2}");
             Press("Log AppEvent");
             Assert.Equal("{\"eventName\":\"level_up\",\"valueToSum\":3,\"parameters\":{\"level\":2}}", FB.SentEvents.Last());
-            Assert.Contains("Button: 1) level_up", Host.GuiLines);
-
-            var lines = Output(() => Press("1) level_up"));
-            Assert.Contains("  eventName: level_up", lines);
-            Assert.Contains("  valueToSum: 3", lines);
 
             Type("Currency", "EUR");
             Press("Log Purchase");
             Assert.Contains("\"fb_currency\":\"EUR\"", FB.SentEvents.Last());
-            Assert.Contains("Button: 2) fb_mobile_purchase", Host.GuiLines);
-
-            Press("Clear Events");
-            Assert.DoesNotContain(Host.GuiLines, l => l.StartsWith("Button: 1)"));
         }
 
         [Fact]
@@ -80,13 +71,16 @@ namespace Tests
         }
 
         [Fact]
-        public void GetAppLinkHandsItsResultToTheLogView()
+        public void GetAppLinkHandsItsResultToTheLogViewWhichOpensAndClearsIt()
         {
             FB.OpenedUrl = "https://example.com/menu";
             Press("GetAppLink");
             Assert.Contains(Host.GuiLines, l => l == "TextField[Deep Link]: ");
             Assert.Contains("Button: 1) ", Host.GuiLines);
             Assert.Contains("  url: https://example.com/menu", Output(() => Press("1) ")));
+
+            Press("Clear Events");
+            Assert.DoesNotContain("Button: 1) ", Host.GuiLines);
         }
 
         [Fact]

@@ -1,6 +1,5 @@
 // Stand-in for the Facebook SDK for Unity (Facebook.Unity.FB): app events, purchases and app links.
-// Nothing goes over the network: each event is kept as the JSON the SDK would send.
-using System;
+// Nothing goes over the network: each event is kept and printed as the JSON the SDK would send.
 using System.Collections.Generic;
 using System.Text.Encodings.Web;
 using System.Text.Json;
@@ -25,9 +24,6 @@ namespace Facebook.Unity
                 OpenedUrl = "";
             };
         }
-
-        // The stand-in's way to show what it sent; the real SDK has no such event.
-        public static event Action<string> EventSent;
 
         // Every event sent so far, as JSON: {"eventName": ..., "valueToSum": ..., "parameters": {...}}.
         public static IReadOnlyList<string> SentEvents { get; }
@@ -74,7 +70,6 @@ namespace Facebook.Unity
             }, JsonOptions);
             sentEvents.Add(json);
             Debug.Log("[Facebook] " + json);
-            EventSent?.Invoke(json);
         }
     }
 }

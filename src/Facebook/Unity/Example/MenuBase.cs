@@ -21,12 +21,6 @@ namespace Facebook.Unity.Example
         protected ParameterListField ParameterListField = new ParameterListField();
         protected ParameterListField PurchaseParameterListField = new ParameterListField();
 
-        static MenuBase()
-        {
-            // What the SDK sends is listed in the log view with the results.
-            FB.EventSent += LogView.AddLog;
-        }
-
         protected abstract void GetGui();
 
         protected void OnGUI()

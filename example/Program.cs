@@ -123,8 +123,8 @@ internal static class Program
                           $" seated={dineIn.sittingDineInCustomers.Count} eating={Restaurant.Find<DiningOrderManager>().eatingCustomers.Count}" +
                           $" cleanError={Restaurant.Find<DiningOrderManager>().cleanError.activeSelf}" +
                           $" doneFood={Restaurant.Named("DoneFood").GetComponent<StackingHandler>().grabbables.Count}" +
-                          $" soups={Restaurant.Named("SoupStack").transform.childCount} dirty={Restaurant.Named("DirtyStack").transform.childCount}" +
-                          $" clean={Restaurant.Named("CleanStack").transform.childCount}" +
+                          $" soups={Restaurant.Named("SoupStack").transform.childCount}{(Restaurant.Named("MaxText").activeInHierarchy ? " MAX" : "")} dirty={Restaurant.Named("DirtyStack").transform.childCount}" +
+                          $" clean={Restaurant.Named("CleanStack").transform.childCount} belt={Restaurant.Named("Conveyor").GetComponent<Renderer>().material.mainTextureOffset.x:0.0}" +
                           $" cars at z=[{string.Join(", ", Restaurant.Find<DriveThruCustomerManager>().cars.Select(c => c.transform.position.z.ToString("0.0")))}]" +
                           $" workers={string.Join(",", Host.Objects.Select(o => o.GetComponent<WorkerSystem>()).Where(w => w != null && w.gameObject.activeInHierarchy).Select(w => $"({w.transform.position.x:0.0}, {w.transform.position.z:0.0}) carrying {w.GetComponent<StackingSystem>().GetStackedItemsCount()}"))}" +
                           $" extraCash={Restaurant.Named("ExtraCash").transform.childCount}" +

@@ -108,11 +108,6 @@ public static class Restaurant
         UnityEngine.Random.InitState(7);
         DataManager.WorldIndex = 2;
         DataManager.LevelIndex = 5;
-        // What the scene's designers saved for the machines.
-        PlayerPrefs.SetInt("SoupLimit1", 0);
-        PlayerPrefs.SetFloat("SoupMachine_ProcessDelay", 4f);
-        PlayerPrefs.SetInt("SoupMachine_Lower", 150);
-        PlayerPrefs.SetInt("SoupMachine_Upper", 200);
 
         prefabs = new GameObject("Prefabs");
         prefabs.SetActive(false);
@@ -260,9 +255,11 @@ public static class Restaurant
         pickUp.AddComponent<ResourceSystem>();
 
         // The machines, south
-        var soupMachine = Obj("SoupMachine", -4, -6);
+        // The machine stands under its pivot, which stays off until its upgrade point is paid.
+        var soupPivot = Obj("SoupPivot", -4, -6, active: false);
+        var soupMachine = Obj("SoupMachine", -4, -6, soupPivot);
         var soupStack = Stack("SoupStack", -4, -6, soupMachine);
-        var soupProfile = Add<SoupMachineProfile>(soupMachine, "prefId", 1, "machinePivot", Obj("SoupPivot", -4, -6, soupMachine, active: false).transform,
+        var soupProfile = Add<SoupMachineProfile>(soupMachine, "prefId", 1, "machinePivot", soupPivot.transform,
             "workingDelay", 1.5f, "freeSyncDelay", 2f, "changeInSize", 1.1f, "originalSize", 1f, "foodProfile", soup,
             "workingVfx", Obj("SoupVfx", -4, -6, soupMachine, active: false), "stackingHandler", soupStack,
             "workingFillerImage", Obj("SoupFiller", -4, -6, soupMachine).AddComponent<Image>(), "maxText", Obj("MaxText", -4, -6, soupMachine),
@@ -282,6 +279,8 @@ public static class Restaurant
             "originalSize", 1f, "cleanStack", clean, "dirtyStack", dirty, "washingDelayPerDish", 0.5f, "dishPrefab", dish,
             "workerObj", sinkWorker, "workingVfx", Obj("SinkVfx", 4, -6, sink, active: false), "prefsId", 1,
             "workerTask", Obj("SinkTask", 4, -8, sink).transform);
+        var belt = Obj("Conveyor", 0, -6).AddComponent<MeshRenderer>();
+        Add<TextureAnimate>(belt.gameObject, "renderer", belt, "speedY", 0f);
 
         // Upgrade points
         var machineUpgrade = Obj("MachineUpgrade", -4, -10);

@@ -12,37 +12,40 @@ namespace Tests
         private static Transform Soups => Named("SoupStack").transform;
 
         [Fact]
-        public void AtItsLimitTheSoupMachineShowsMaxAndAddsASoupEveryWorkingDelay()
+        public void TheSoupMachineCooksOnceItsPointIsPaidUpToItsLimitAndAgainWhenASoupIsTaken()
         {
-            Host.Run(1.6f);
-            Assert.Equal(1, Soups.childCount);
-            Assert.True(Named("MaxText").activeSelf);
-            Assert.True(Named("SoupVfx").activeSelf);
-            Host.Run(1.5f);
-            Assert.Equal(2, Soups.childCount);
-            Assert.Equal(2 * 0.25f, Soups.GetChild(1).localPosition.y, 3);
-        }
-
-        [Fact]
-        public void BelowItsLimitTheSoupMachineWaits()
-        {
-            Host.Set(Find<SoupMachineProfile>(), "soupMakingLimit", 5);
-            Host.Run(3.1f);
+            Host.Run(2);
             Assert.Equal(0, Soups.childCount);
+            StandAt("MachineUpgrade", 2);
+            Assert.Equal(1, Soups.childCount);
             Assert.False(Named("MaxText").activeSelf);
+            Assert.True(Named("SoupVfx").activeSelf);
+            Host.Run(5);
+            Assert.Equal(3, Soups.childCount);
+            Assert.Equal(2 * 0.25f, Soups.GetChild(1).localPosition.y, 3);
+            Assert.True(Named("MaxText").activeSelf);
+            Assert.False(Named("SoupVfx").activeSelf);
+
+            Object.Destroy(Soups.GetChild(2).gameObject);
+            Host.Run(1);
+            Assert.Equal(2, Soups.childCount);
+            Assert.False(Named("MaxText").activeSelf);
+            Host.Run(0.6f);
+            Assert.Equal(3, Soups.childCount);
         }
 
         [Fact]
         public void EachUpgradeSpeedsTheSoupMachineUpByWhatWasSaved()
         {
             var machine = Find<SoupMachineProfile>();
+            Assert.False(machine.isMainMachineActive);
+            machine.ActivateMainMachine();
+            Assert.True(machine.isMainMachineActive);
             Assert.Equal(0.02f, PrefsAccess.Instance.FloatPrefs["SoupDecreasing1"], 4);
             machine.UpgradeTheItem();
             Assert.Equal(1.48f, Host.Get<float>(machine, "workingDelay"), 4);
             Assert.Equal(0.04f, PrefsAccess.Instance.FloatPrefs["SoupDecreasing1"], 4);
 
-            machine.ActivateMainMachine();
-            Assert.True(machine.isMainMachineActive);
             machine.ActivateAdditionalMachine();
             Assert.True(Named("SecondPot").activeSelf);
         }
@@ -63,7 +66,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ABoughtSinkWorkerKeepsOnlyItsAnimatorAndTheTutorialsEndRestoresCleanDishes()
+        public void ABoughtSinkWorkerKeepsOnlyItsAnimatorAndWashesAndTheTutorialsEndRestoresCleanDishes()
         {
             Host.Reset();
             PlayerPrefs.SetInt("Worker1", 1);
@@ -76,6 +79,8 @@ namespace Tests
             Assert.True(worker.GetComponent<Animator>().enabled);
             Assert.True(Find<SinkMachineProfile>().hasWorker);
             Assert.Equal(0, Named("CleanStack").transform.childCount);
+            Host.Run(1.6f);
+            Assert.Equal(3, Named("CleanStack").transform.childCount);
 
             Host.Reset();
             PlayerPrefs.SetInt("tutorialCompleted", 1);
@@ -87,20 +92,16 @@ namespace Tests
         }
 
         [Fact]
-        public void TheTextureScrollsOnlyAfterMoveSetter()
+        public void TheConveyorScrollsOnlyAfterMoveSetter()
         {
-            var quad = new GameObject("Belt");
-            var renderer = quad.AddComponent<MeshRenderer>();
-            renderer.sharedMaterial = new Material();
-            var scroll = Host.Set(quad.AddComponent<TextureAnimate>(), "renderer", renderer);
-            scroll.speedX = 2;
-            Host.Set(scroll, "curMultiplier", 0.5f);
+            var belt = Named("Conveyor").GetComponent<Renderer>();
             Host.Run(1);
-            Assert.Equal(Vector2.zero, renderer.material.GetTextureOffset("_MainTex"));
+            Assert.Equal(Vector2.zero, belt.material.mainTextureOffset);
 
-            scroll.MoveSetter(true);
+            Find<TextureAnimate>().MoveSetter(true);
             Host.Run(1);
-            Assert.Equal(1f, renderer.material.GetTextureOffset("_MainTex").x, 1);
+            Assert.Equal(1f, belt.material.mainTextureOffset.x, 1);
+            Assert.Equal(0f, belt.material.mainTextureOffset.y);
         }
     }
 }

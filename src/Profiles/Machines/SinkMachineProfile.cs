@@ -8,7 +8,7 @@ namespace _Scripts.Profiles.Machines
 {
     /// <summary>
     /// Moves dirty dishes to the clean stack one at a time, at a fixed interval, while the player
-    /// stands inside the trigger.
+    /// stands inside the trigger or a worker is at the sink.
     /// </summary>
     public class SinkMachineProfile : MonoBehaviour
     {
@@ -84,12 +84,12 @@ namespace _Scripts.Profiles.Machines
 
         private void Update()
         {
-            if (isPlayerTriggering)
+            if (isPlayerTriggering || hasWorker)
             {
                 if (dirtyStack.stackPos.childCount > 0)
                 {
-                    // The timer runs only while the player is present and dirty dishes remain, and
-                    // it is kept between visits.
+                    // The timer runs only while the player or a worker is present and dirty dishes
+                    // remain, and it is kept between visits.
                     curTimer += Time.deltaTime;
 
                     if (curTimer >= washingDelayPerDish)

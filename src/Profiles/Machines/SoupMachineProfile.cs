@@ -22,7 +22,7 @@ namespace _Scripts.Profiles.Machines
         [SerializeField] private GameObject workingVfx;
 
         public StackingHandler stackingHandler;
-        [SerializeField] private int soupMakingLimit;
+        [SerializeField] private int soupMakingLimit = 3;
         [SerializeField] private Image workingFillerImage;
         [SerializeField] private GameObject maxText;
         [SerializeField] private Collider triggeringCol;
@@ -61,18 +61,18 @@ namespace _Scripts.Profiles.Machines
 
         private void MachineStatesHandler()
         {
-            // The stack reaching the limit sends it to the free and working states, and one below
-            // to triggering; both paths share curTimer.
-            if (stackingHandler.stackPos.childCount >= soupMakingLimit)
+            // Below the limit it runs the free and working states, and at the limit it shows MAX
+            // and goes to triggering; both paths share curTimer.
+            if (stackingHandler.stackPos.childCount < soupMakingLimit)
             {
                 FreeState();
                 WorkingState();
                 
-                maxText.SetActive(true);
+                maxText.SetActive(false);
                 return;
             }
             
-            maxText.SetActive(false);
+            maxText.SetActive(true);
             TriggeringState();
         }
 
@@ -179,7 +179,7 @@ namespace _Scripts.Profiles.Machines
             PrefsAccess.Instance.FloatPrefs[$"SoupDecreasing{prefId}"] =
                 PrefsAccess.Instance.FloatPrefs[$"SoupDecreasing{prefId}"] + 0.02f;
             
-            soupMakingLimit = PrefsAccess.Instance.IntPrefs[$"SoupLimit{prefId}"];
+            soupMakingLimit = PlayerPrefs.GetInt($"SoupLimit{prefId}", soupMakingLimit);
         }
     }
 }

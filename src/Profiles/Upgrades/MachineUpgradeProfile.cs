@@ -17,6 +17,9 @@ namespace _Scripts.Profiles.Upgrades
         [SerializeField] private SoupMachineProfile soupMachine;
         [SerializeField] private SinkMachineProfile sinkMachine;
         [SerializeField] private GameObject cashPrefab;
+        // A fresh game's price bounds and process delay, used until the first upgrade saves them.
+        [SerializeField] private int lowerPrice = 150, upperPrice = 200;
+        [SerializeField] private float processDelay = 4f;
 
         private string prefString;
 
@@ -30,7 +33,7 @@ namespace _Scripts.Profiles.Upgrades
             // The stored integer progress becomes the fill amount directly, so any saved value of
             // 1 or more shows as full.
             priceFiller.fillAmount = PlayerPrefs.GetInt($"{prefString}_FillAmount", 0);
-            speed = PlayerPrefs.GetFloat($"{prefString}_ProcessDelay");
+            speed = PlayerPrefs.GetFloat($"{prefString}_ProcessDelay", processDelay);
         }
 
         protected override void UpgradeTheCounter()
@@ -127,8 +130,8 @@ namespace _Scripts.Profiles.Upgrades
         /// </summary>
         private void ResetThePriceAfterUpgrade()
         {
-            PlayerPrefs.SetInt($"{prefString}_Lower", PlayerPrefs.GetInt($"{prefString}_Lower") - 50);
-            PlayerPrefs.SetInt($"{prefString}_Upper", PlayerPrefs.GetInt($"{prefString}_Upper") - 50);
+            PlayerPrefs.SetInt($"{prefString}_Lower", PlayerPrefs.GetInt($"{prefString}_Lower", lowerPrice) - 50);
+            PlayerPrefs.SetInt($"{prefString}_Upper", PlayerPrefs.GetInt($"{prefString}_Upper", upperPrice) - 50);
             PlayerPrefs.SetInt($"{prefString}_Price", upgradePrice = Random.Range(
                 PlayerPrefs.GetInt($"{prefString}_Lower"), PlayerPrefs.GetInt($"{prefString}_Upper")));
             

@@ -5,6 +5,7 @@ using System;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using _Scripts.Helpers;
 using _Scripts.Managers;
 using _Scripts.Profiles;
 using _Scripts.Systems;
@@ -12,6 +13,7 @@ using _Scripts.Systems.Player;
 using _Scripts.Systems.Worker;
 using _Scripts.TestingFolder;
 using EasyMobile;
+using TMPro;
 using UnityEngine;
 
 internal static class Program
@@ -59,7 +61,16 @@ internal static class Program
                 PrintGui();
                 break;
             case "call":
-                Call(cmd[1], cmd[2].Split(' ', 2));
+                try
+                {
+                    Call(cmd[1], cmd[2].Split(' ', 2));
+                }
+                catch (Exception e) when (e is ArgumentException or FormatException or InvalidCastException or OverflowException)
+                {
+                    // An enum name or argument that the parameter or field can't take.
+                    Console.WriteLine($"no {cmd[1]}.{cmd[2]}: {e.Message}");
+                }
+
                 Host.Run(0.1f);
                 break;
             default:
@@ -92,6 +103,12 @@ internal static class Program
         if (method == null)
         {
             Console.WriteLine($"no {objectName}.{methodAndArg[0]}");
+            return;
+        }
+
+        if (target == null && !method.IsStatic)
+        {
+            Console.WriteLine($"no active {objectName}");
             return;
         }
 
@@ -128,7 +145,9 @@ internal static class Program
                           $" cars at z=[{string.Join(", ", Restaurant.Find<DriveThruCustomerManager>().cars.Select(c => c.transform.position.z.ToString("0.0")))}]" +
                           $" workers={string.Join(",", Host.Objects.Select(o => o.GetComponent<WorkerSystem>()).Where(w => w != null && w.gameObject.activeInHierarchy).Select(w => $"({w.transform.position.x:0.0}, {w.transform.position.z:0.0}) carrying {w.GetComponent<StackingSystem>().GetStackedItemsCount()}"))}" +
                           $" extraCash={Restaurant.Named("ExtraCash").transform.childCount}" +
-                          $" panels=player:{Restaurant.Named("PlayerPanel").GetComponent<CanvasGroup>().alpha} worker:{Restaurant.Named("WorkerPanel").GetComponent<CanvasGroup>().alpha}");
+                          $" panels=player:{Restaurant.Named("PlayerPanel").GetComponent<CanvasGroup>().alpha} worker:{Restaurant.Named("WorkerPanel").GetComponent<CanvasGroup>().alpha}" +
+                          $" item={Restaurant.Named("ItemPrice").GetComponent<TextMeshProUGUI>().text} \"{Restaurant.Named("ItemLevel").GetComponent<TextMeshProUGUI>().text}\"" +
+                          $" ticks={Restaurant.Named("ItemUpgrade").GetComponentsInChildren<UpgradeTick>().Count(t => t.transform.Find("Done").gameObject.activeSelf)}");
     }
 
     private static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);

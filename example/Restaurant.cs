@@ -340,7 +340,7 @@ public static class Restaurant
         Add<MonetizationSpendManager>(managers, "officeUpgradePoint", Obj("OfficeUpgrade", -10, -10, active: false));
         Add<BoardingManager>(managers, "startingCashAmount", 50, "playerTransforms", player.transform,
             "onBoardPos", Obj("OnBoard", 0, 2).transform, "startPos", player.transform, "cameraChanger", cameraChanger, "inGameUI", hud,
-            "waypointMarker", waypoint, "arrowPointer", arrow, "startingCash", cashPile, "missionText", MissionText,
+            "waypointMarker", waypoint, "arrowPointer", arrow, "startingCash", cashPile, "missionText", MissionText, "tableUnlockTarget", unlock.transform,
             "dineCounterUnlockTarget", counter.transform, "machineUnlockTarget", machineUpgrade.transform, "sinkUnlockTarget", sink.transform,
             "soupPickPos", soupMachine.transform, "trayPickPos", stock.transform, "trayPickTarget", Obj("TrayPickTarget", 10, 6, active: false).transform,
             "counterDineDropPos", reception.transform, "takeDineOrderPos", counter.transform, "hrUnlockPos", hrUnlock.transform,

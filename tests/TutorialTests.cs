@@ -70,7 +70,6 @@ namespace Tests
             Assert.Equal((int) BoardingState.WAIT, tutorial.curStateIndex);
             Assert.Equal("", Restaurant.MissionText.text);
 
-            Host.Set(tutorial, "tableUnlockTarget", Named("TableUnlock").transform);
             tutorial.SetState(BoardingState.ONBOARD);
             Host.Step();
             EventsManager.FireEvent(GameEvents.CUSTOMER_SERVE);
@@ -82,10 +81,9 @@ namespace Tests
         public void WhileTheTableTargetExistsThePointersStayOnItThenKeepTheStepsTarget()
         {
             var target = Named("TableUnlock");
-            Host.Set(tutorial, "tableUnlockTarget", target.transform);
             tutorial.SetState(BoardingState.HRUNLOCK);
             Host.Step();
-            Assert.Equal(target.transform, Waypoint);
+            Assert.Same(target.transform, Waypoint);
 
             Object.Destroy(target);
             Host.Step();

@@ -78,7 +78,8 @@ public static class Restaurant
     }
 
     /// <summary>
-    /// An item on a stack; a food item is listed by its grab point, whose parent tells the food.
+    /// An item on a stack; a food item is listed by its grab point, which carries its SandwichBuilder
+    /// and sits alone under a holder, so its parent still tells the food.
     /// </summary>
     private static Transform Item(string name, StackingHandler stack, SandwichBuilder.SandwichType? food = null)
     {
@@ -87,9 +88,9 @@ public static class Restaurant
         var grab = go.transform;
         if (food != null)
         {
-            Add<SandwichBuilder>(go, "selectedType", food.Value);
             grab = Obj("Grab", 0, 0, go).transform;
             grab.localPosition = Vector3.zero;
+            Add<SandwichBuilder>(grab.gameObject, "selectedType", food.Value);
         }
 
         stack.grabbables.Add(grab);

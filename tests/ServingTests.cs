@@ -27,12 +27,12 @@ namespace Tests
         }
 
         [Fact]
-        public void TheReceptionServesTheFrontSeatedCustomerWhileThePlayerIsThere()
+        public void TheReceptionServesEachSeatedCustomerTheFoodItOrderedWhileThePlayerIsThere()
         {
-            var customer = Seated("Cookie");
+            var browny = Seated("Browny");
+            var customer = Seated("Sandwich");
             Find<CashGenerationSystem>().accumulatedMass = 10;
-            var food = new GameObject("Food").transform;
-            DoneFood.grabbables.Add(food);
+            var food = TrayItems.grabbables[2];
 
             Host.Run(2);
             Assert.Null(customer.foodItem);
@@ -40,10 +40,18 @@ namespace Tests
             var sounds = Output(() => StandAt("Reception", 1.5f));
             Assert.Equal(food, customer.foodItem);
             Assert.Equal(customer.stackPos, food.parent);
+            Assert.Null(browny.foodItem);
             Assert.Equal(2, Named("CleanTrays").GetComponent<StackingHandler>().grabbables.Count);
-            Assert.Empty(Find<DineInCustomerManager>().sittingDineInCustomers);
+            Assert.Equal(new[] { browny }, Find<DineInCustomerManager>().sittingDineInCustomers);
             Assert.Equal(2, Find<CashGenerationSystem>().cashMade.Count);
             Assert.Contains("[audio] play CashMachine", sounds);
+
+            // A food no seated customer ordered stays on DoneFood.
+            var cookie = TrayItems.grabbables[1];
+            DoneFood.grabbables.Add(cookie);
+            Host.Run(1.5f);
+            Assert.Equal(cookie, DoneFood.grabbables.Single());
+            Assert.Null(browny.foodItem);
 
             var reception = Find<_Scripts.Profiles.Counters.ReceptionProfile>();
             reception.UpgradeTheItem();

@@ -112,14 +112,18 @@ namespace _Scripts.Profiles.Counters
 		[Address(RVA = "0xBD4804", Offset = "0xBD4804", VA = "0xBD4804")]
 		private IEnumerator DroppingCoroutineDineIn(StackingHandler food, StackingHandler tray)
 		{
-			// The front seated customer gets the top food and a tray, once both stacks hold one.
+			// The top food and a tray go to the seated customer who ordered that food; with no such
+			// customer the food stays.
 			if (!dineInCustomerManager.HasCurrentCustomers() || food.grabbables.Count <= 0 || tray.grabbables.Count <= 0)
 				yield break;
 
-			var customer = dineInCustomerManager.sittingDineInCustomers[0];
-			dineInCustomerManager.sittingDineInCustomers.RemoveAt(0);
-
 			var foodItem = food.GetLastSoupItem();
+			var order = foodItem.GetComponentInChildren<SandwichBuilder>()?.selectedType.ToString();
+			var customer = dineInCustomerManager.sittingDineInCustomers.Find(c => c.customerOrderFood == order);
+			if (customer == null)
+				yield break;
+
+			dineInCustomerManager.sittingDineInCustomers.Remove(customer);
 			var trayItem = tray.GetLastSoupItem();
 			food.grabbables.Remove(foodItem);
 			tray.grabbables.Remove(trayItem);

@@ -127,6 +127,7 @@ internal static class Program
                           $" clean={Restaurant.Named("CleanStack").transform.childCount}" +
                           $" cars at z=[{string.Join(", ", Restaurant.Find<DriveThruCustomerManager>().cars.Select(c => c.transform.position.z.ToString("0.0")))}]" +
                           $" workers={string.Join(",", Host.Objects.Select(o => o.GetComponent<WorkerSystem>()).Where(w => w != null && w.gameObject.activeInHierarchy).Select(w => $"({w.transform.position.x:0.0}, {w.transform.position.z:0.0}) carrying {w.GetComponent<StackingSystem>().GetStackedItemsCount()}"))}" +
+                          $" dropCounter={Restaurant.Named("DropStack").GetComponent<StackingHandler>().grabbables.Count}" +
                           $" extraCash={Restaurant.Named("ExtraCash").transform.childCount}" +
                           $" panels=player:{Restaurant.Named("PlayerPanel").GetComponent<CanvasGroup>().alpha} worker:{Restaurant.Named("WorkerPanel").GetComponent<CanvasGroup>().alpha}");
     }

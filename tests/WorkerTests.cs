@@ -27,16 +27,27 @@ namespace Tests
         }
 
         [Fact]
-        public void AWorkerWalksToItsCounterStartsItOnceAndDropsWhatItMade()
+        public void AWorkerCarriesWhatItsCounterMakesToTheDropCounterTripAfterTrip()
         {
             EventsManager.AddWorkerEvent();
-            var printed = Output(() => Host.Run(7));
+            Host.Run(6);
             var worker = Workers.Single();
             var grill = Counter("Grill");
+            var hands = worker.GetComponent<StackingSystem>();
+            var drop = Named("DropStack").GetComponent<_Scripts.Profiles.StackingHandler>();
             Assert.True(grill.workerHasStartedToWork);
-            Assert.True(Vector3.Distance(worker.transform.position, grill.targetPosForWorkers.position) < 1);
-            Assert.Contains("[audio] play Dropping", printed);
-            Assert.Equal(0, worker.GetComponent<StackingSystem>().GetStackedItemsCount());
+            Assert.Equal(1, hands.GetStackedItemsCount());
+            Assert.Empty(drop.grabbables);
+
+            Assert.Contains("[audio] play Dropping", Output(() => Host.Run(3)));
+            Assert.Equal(0, hands.GetStackedItemsCount());
+            Assert.Equal(drop.stackPos, drop.grabbables.Single().parent);
+
+            // A limit upgrade with no tray counter free leaves the worker at its work.
+            var printed = Output(() => { EventsManager.IncrementLimitWorker(); Host.Run(6); });
+            Assert.DoesNotContain("Exception", printed);
+            Assert.True(drop.grabbables.Count > 1);
+            Assert.All(drop.grabbables, item => Assert.Equal(drop.stackPos, item.parent));
 
             var speed = worker.GetComponent<NavMeshAgent>().speed;
             EventsManager.IncrementSpeedWorker();

@@ -67,7 +67,7 @@ namespace _Scripts.Managers
         /// Gives each of the first workersInTheScene workers a tray counter, again on every worker
         /// limit upgrade. curWorkers must hold at least workersInTheScene entries. Every call
         /// claims a counter, so when free tray counters run out, later workers get the temporary
-        /// type or null.
+        /// type or keep the counter they have.
         /// </summary>
         private void IndicateTrayToCounter()
         {

@@ -13,7 +13,8 @@ namespace _Scripts.Systems
         public StackingHandler stackingHandler;
 
         /// <summary>
-        /// Lays the carried items one offset above the other; destroyed ones take no place.
+        /// Lays the carried items one offset above the other on stackingPos, whatever parented
+        /// them meanwhile; destroyed ones take no place.
         /// </summary>
         private void UpdateStackPositions()
         {
@@ -21,6 +22,7 @@ namespace _Scripts.Systems
             foreach (var item in stackedItems)
             {
                 if (item == null) continue;
+                item.SetParent(stackingPos);
                 item.position = stackingPos.position + new Vector3(0, height, 0);
                 height += offset;
             }

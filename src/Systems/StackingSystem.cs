@@ -60,9 +60,9 @@ namespace _Scripts.Systems
         }
         private IEnumerator StackingCoroutine(StackingHandler stackingHandler)
         {
-            // Items are gathered at the origin when picking up and at this object's position when
-            // dropping.
-            var items = stackingHandler.GetStackedItems(Vector3.zero, this, isForAI);
+            // Items are gathered at the carrying point when picking up and at this object's
+            // position when dropping.
+            var items = stackingHandler.GetStackedItems(stackingPos.position, this, isForAI);
             
             // An empty result sends the worker back to rechecking for content instead of waiting
             // at a counter with nothing to take.
@@ -75,14 +75,10 @@ namespace _Scripts.Systems
             foreach (var cur in items)
             {
                 if (cur == null) continue;
-                // The transform is stored before the source object is destroyed, so the list can
-                // hold references to destroyed objects after the delay.
+                // The item stays with the carrier, laid up from stackingPos until it is dropped.
                 stackedItems.Add(cur.transform);
-                cur.transform.DOScale(Vector3.zero, tweenDelay).Play();
-                // Each item shrinks for tweenDelay, and the next one starts only after
-                // coroutineDelay, so items leave one by one.
+                // The next item starts only after coroutineDelay, so items are taken one by one.
                 yield return new WaitForSeconds(coroutineDelay);
-                Destroy(cur.gameObject);
             }
         }
         
@@ -103,12 +99,13 @@ namespace _Scripts.Systems
             // The pitch varies between 0.8 and 1.0 so repeated drops do not sound identical.
             audioManager.PlaySfx(audioManager.dropping, 0.9f + UnityEngine.Random.Range(-0.1f, 0.1f), 0.68f);
             
+            // What was carried lands on the receiving counter's stack, one by one.
             foreach (var cur in items)
             {
                 if (cur == null) continue;
-                cur.transform.DOScale(Vector3.zero, tweenDelay).Play();
+                stackingHandler.AddToStack(cur);
+                stackingHandler.grabbables.Add(cur);
                 yield return new WaitForSeconds(coroutineDelay);
-                Destroy(cur.gameObject);
             }
         }
 

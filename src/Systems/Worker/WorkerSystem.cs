@@ -174,9 +174,9 @@ namespace _Scripts.Systems.Worker
             newRot *= Quaternion.Euler(0f, 80, 0f);
             workersManager.GetHandleForDropping().pivotPos.transform.rotation = newRot;
             
-            // Dropping starts every frame this runs, whether or not the worker has arrived, so
-            // several drop coroutines can overlap.
-            stackingSystem.StartDropping(workersManager.GetHandleForDropping().stackingHandler);
+            // Dropping starts once the worker has arrived at the receiving counter.
+            if (agentSettings.remainingDistance <= agentSettings.stoppingDistance)
+                stackingSystem.StartDropping(workersManager.GetHandleForDropping().stackingHandler);
         }
 
         private void MoveToTarget()
@@ -283,7 +283,10 @@ namespace _Scripts.Systems.Worker
             }
         }
         
-        public void SetTrayCounter(CounterHandlerProfile counter) => curCounterToHandle = counter;
+        /// <summary>
+        /// Null (no counter free) leaves the worker with the counter it has.
+        /// </summary>
+        public void SetTrayCounter(CounterHandlerProfile counter) => curCounterToHandle = counter ? counter : curCounterToHandle;
 
         public void SetStateToDefault() => workersManager.SetCurState(WorkerState.DoingStuff);
 

@@ -2,6 +2,7 @@ using _Scripts.Enumerators;
 using _Scripts.Managers;
 using _Scripts.Profiles;
 using _Scripts.Systems;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -9,6 +10,8 @@ namespace Tests
 {
     public class CashPileTests : SceneTest
     {
+        private static int Notes => Host.Objects.Count(o => o.name == "CashNote(Clone)");
+
         [Fact]
         public void ThePlayerCollectsTheNotesOnlyWhileInThePileAndLeavingStopsTheCashMachine()
         {
@@ -17,12 +20,15 @@ namespace Tests
             Assert.Equal(10, pile.cashMade.Count);
             Assert.Equal(0, pile.accumulatedMass);
 
-            Host.Run(4);
+            Host.Run(10);
             Assert.Equal(150, Cash);
+            // Away from the pile: its ten notes and the one flying note of AddCashStack.
+            Assert.Equal(11, Notes);
 
             var entered = Output(() => StandAt("CashPile", 1));
             Assert.Equal(160, Cash);
             Assert.Empty(pile.cashMade);
+            Assert.InRange(Notes, 1, 2);
             Assert.Contains("[audio] play CashMachine", entered);
             Assert.Contains("[audio] stop CashMachine", Output(() => StandAt("OnBoard", 0.1f)));
         }

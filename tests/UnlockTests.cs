@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests
@@ -27,6 +28,7 @@ namespace Tests
         {
             StandAt("HRUnlock", 3);
             Assert.Equal(0, Cash);
+            Assert.Equal(0.1f, Named("HRFiller").GetComponent<Image>().fillAmount);
             Assert.False(Named("HR").activeSelf);
             Assert.Equal(0, PlayerPrefs.GetInt("2"));
         }

@@ -19,6 +19,8 @@ namespace Tests
             Assert.Equal(3f, PlayerPrefs.GetFloat("SoupMachine_ProcessDelay"));
             Assert.Equal(100, PlayerPrefs.GetInt("SoupMachine_Lower"));
             Assert.InRange(Host.Get<int>(point, "upgradePrice"), 100, 149);
+            Assert.Equal(0, Cash);
+            Assert.Equal(40f / Host.Get<int>(point, "upgradePrice"), Named("MachineFiller").GetComponent<UnityEngine.UI.Image>().fillAmount);
             Assert.Equal("UPGRADE", Named("MachinePrice").GetComponent<TMPro.TextMeshProUGUI>().text);
         }
 
@@ -57,6 +59,13 @@ namespace Tests
             Assert.Equal("75", Named("ItemPrice").GetComponent<TMPro.TextMeshProUGUI>().text);
             Assert.Equal(2, PlayerPrefs.GetInt("Level_"));
             Assert.Equal(75, PlayerPrefs.GetInt("Price_"));
+            Assert.Equal("to Lv.3", Named("ItemLevel").GetComponent<TMPro.TextMeshProUGUI>().text);
+
+            Host.Reset();
+            PlayerPrefs.SetInt("Level_", 2);
+            Restaurant.Build();
+            Host.Step();
+            Assert.True(Named("Tick0").transform.GetChild(1).gameObject.activeSelf);
         }
 
         [Fact]
@@ -82,6 +91,7 @@ namespace Tests
                 row.PurchaseUpgrade();
 
             Assert.Equal("MAXED", Named("ItemPrice").GetComponent<TMPro.TextMeshProUGUI>().text);
+            Assert.Equal("MAXED", Named("ItemLevel").GetComponent<TMPro.TextMeshProUGUI>().text);
             Assert.Equal(1100 - 50 - 75 - 112, Cash);
             Assert.Equal(4, PlayerPrefs.GetInt("Level_"));
         }

@@ -39,6 +39,9 @@ namespace _Scripts.Profiles
         {
             SetText();
             SetName();
+            // The ticks of the levels already bought show done on load.
+            for (var i = 0; i < level - 1; i++)
+                upgradeTicks[i].DoneUpgrade();
         }
 
         public void PurchaseUpgrade()
@@ -67,6 +70,7 @@ namespace _Scripts.Profiles
             itemPrice += (int) (itemPrice * priceIncrementMultiplier);
             audioManager.PlaySound(UnityEngine.Random.Range(0, 2) < 1 ? "Ladies" : "ShockingResult");
             SetText();
+            SetName();
 
             // Level and price are saved after every purchase so a restart resumes at the same
             // step.
@@ -96,8 +100,8 @@ namespace _Scripts.Profiles
             }
                 
             
-            // Recomputed on every cash change through OnAmountChanged; the blocker covers the
-            // button while unaffordable.
+            // Recomputed on every cash change through EventsManager.OnCashUpdated; the blocker
+            // covers the button while unaffordable.
             isAffordable = cashManager.GetTotalCash() >= itemPrice;
             blocker.gameObject.SetActive(!isAffordable);
         }

@@ -95,9 +95,10 @@ namespace _Scripts.Profiles
                 
                 yield return new WaitForSeconds(cashGivingDelay);
 
-                // Progress and the cash removed are separate random draws between 25 and 49, so
-                // the amount taken can differ from the progress made.
-                curRemainingPrice += Random.Range(25, 50);
+                // One draw between 25 and 49, no more than the cash held, is taken from the cash
+                // and added to the progress.
+                var paid = Mathf.Min(Random.Range(25, 50), cashManager.GetTotalCash());
+                curRemainingPrice += paid;
                 
                 if(!audioPlayed)
                     audioManager.PlaySound("YouPaid");
@@ -106,7 +107,7 @@ namespace _Scripts.Profiles
 
                 // Fill can pass 1 on the last step, since progress is not capped here.
                 priceFiller.fillAmount = (float) curRemainingPrice / itemPrice;
-                cashManager.DecrementCashAmount(Random.Range(25, 50));
+                cashManager.DecrementCashAmount(paid);
 
                 if (!isPlayerTriggering)
                     yield break;

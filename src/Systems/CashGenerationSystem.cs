@@ -44,6 +44,7 @@ namespace _Scripts.Systems
         private float curXPos;
         private float curYPos;
         private float curZPos;
+        private Coroutine givingCash;
 
         private void Start()
         {
@@ -141,27 +142,23 @@ namespace _Scripts.Systems
 
         private void AddCashStack()
         {
-            var cash = Instantiate(cashPrefab, transform.position + new Vector3(0f, 7f, 0f),
-                Quaternion.identity);
-
-            // Notes made here are never added to cashMade. When the player is inside, the new
-            // note's own transform is the jump target used by GiveCashToPlayer.
+            // Notes made here are never added to cashMade, and each is destroyed when its move
+            // ends. While the player is inside, GiveCashToPlayer makes the notes instead.
             if (!isPlayerTriggering)
             {
+                var cash = Instantiate(cashPrefab, transform.position + new Vector3(0f, 7f, 0f),
+                    Quaternion.identity);
+
                 cash.transform.DOMove(new Vector3(transform.position.x, 8f,
                         transform.position.z + Random.Range(-zOffset, zOffset)),
                     tweenDelay)
-                    .SetEase(Ease.Linear);
+                    .SetEase(Ease.Linear).OnComplete(() => Destroy(cash));
 
                 cash.transform.DORotate(new Vector3(90f, 0f, 0f), 0.25f)
                     .SetEase(Ease.Linear);
 
                 cash.transform.DOScale(new Vector3(7f, 7f, 7f), 0.25f)
                     .SetEase(Ease.Linear);
-            }
-            else
-            {
-                StartCoroutine(GiveCashToPlayer(cash.transform));
             }
         }
 
@@ -178,6 +175,8 @@ namespace _Scripts.Systems
         {
             if (!other.CompareTag("Player")) return;
             isPlayerTriggering = true;
+            // One GiveCashToPlayer per pile, started on the first entry.
+            givingCash ??= StartCoroutine(GiveCashToPlayer(other.transform));
 
             // Pays out at once on entry instead of waiting for the next repeating tick.
             IncrementProfits();

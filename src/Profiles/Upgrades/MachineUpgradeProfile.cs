@@ -99,7 +99,10 @@ namespace _Scripts.Profiles.Upgrades
 
                 AudioManager.PlaySound("YouPaid");
 
-                CurRemainingPrice += Random.Range(15, 35);
+                // One draw between 15 and 34, no more than the cash held; the cash taken is what
+                // the progress gains below.
+                var paidBefore = CurRemainingPrice;
+                CurRemainingPrice += Mathf.Min(Random.Range(15, 35), CashManager.GetTotalCash());
 
                 // Capped at the price so the fill never passes 1 and the upgrade triggers on this
                 // step.
@@ -107,9 +110,7 @@ namespace _Scripts.Profiles.Upgrades
                     CurRemainingPrice = upgradePrice;
 
                 priceFiller.fillAmount = (float) CurRemainingPrice / upgradePrice;
-                // The cash removed is drawn separately from the progress added, both between 15
-                // and 34.
-                CashManager.DecrementCashAmount(Random.Range(15, 35));
+                CashManager.DecrementCashAmount(CurRemainingPrice - paidBefore);
 
                 PlayerPrefs.SetInt($"{prefString}_FillAmount", CurRemainingPrice);
 
@@ -141,6 +142,8 @@ namespace _Scripts.Profiles.Upgrades
             if (PlayerPrefs.GetFloat($"{prefString}_ProcessDelay") <= 2f)
                 Destroy(gameObject);
             
+            // Each price is paid from nothing.
+            priceFiller.fillAmount = CurRemainingPrice = 0;
             PlayerPrefs.SetInt($"{prefString}_FillAmount", CurRemainingPrice);
         }
     }

@@ -207,7 +207,9 @@ public static class Restaurant
             "maxCustomersAtOnce", 2, "spawnPos", Obj("CustomerSpawn", 0, 20).transform, "exitingPos", Obj("CustomerExit", 10, 20).transform,
             "noSeatError", Obj("NoSeatError", 0, 10, active: false), "customerPlacingOffset", 1f, "spawnDelay", 8f, "startSystem", true);
         var door = Obj("Door", 0, 15);
-        door.AddComponent<BoxCollider>().size = new Vector3(4, 2, 1);
+        // An arriving customer stays inside for the 0.3 s the door takes to open.
+        door.AddComponent<BoxCollider>().size = new Vector3(4, 2, 4);
+        door.GetComponent<BoxCollider>().center = new Vector3(0, 0, 0.5f);
         door.GetComponent<BoxCollider>().isTrigger = true;
         Add<DoorHelper>(door, "doorPivot", Obj("DoorPivot", 0, 15, door).transform, "openingDelay", 0.3f, "openingAngle", 90f, "closingAngle", -90f);
         var table = Obj("Table", -6, 10, active: false);

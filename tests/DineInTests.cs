@@ -69,6 +69,8 @@ namespace Tests
             Host.Run(3f);
             Assert.True(Find<DiningOrderManager>().cleanError.activeSelf);
             Assert.True(customer == null);
+            Assert.Empty(Manager.customers);
+            Assert.DoesNotContain(Named("Table").GetComponent<DiningTableProfile>().sittingPoints, s => s.IsOccupied());
             Assert.Empty(Manager.sittingDineInCustomers);
             var slip = Find<OrderSpawnerSystem>().allDineInOrders[0];
             Assert.True(slip != null);
@@ -134,10 +136,9 @@ namespace Tests
         }
 
         [Fact]
-        public void ASeatIsClaimedFirstFreeFirstAndAFullTableGivesNone()
+        public void ASeatIsClaimedFirstFreeFirstAndWithAFullTableTheNextCustomerWaits()
         {
             var table = Named("Table").GetComponent<DiningTableProfile>();
-            Manager.startSystem = false;
             for (var i = 0; i < 4; i++)
             {
                 Assert.True(table.AnySpotAvailable());
@@ -146,6 +147,12 @@ namespace Tests
 
             Assert.False(table.AnySpotAvailable());
             Assert.Null(table.CheckForSittingPosition());
+
+            Host.Run(8f);
+            var customer = Manager.customers.Single();
+            Assert.True(Manager.noSeats);
+            Assert.True(Manager.noSeatError.activeSelf);
+            Assert.Equal(Manager.transform.position, customer.transform.position);
         }
 
         [Fact]

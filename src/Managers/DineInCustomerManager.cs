@@ -116,24 +116,33 @@ namespace _Scripts.Managers
         }
 
         /// <summary>
-        /// Works on customers[0] and the first table's next free seat; it throws if the queue is
-        /// empty or that table has no seat index customersHolding.
+        /// Works on customers[0] and claims the first table's first free seat; with none free it
+        /// turns no-seat mode on and the customer keeps its place. It throws if the queue is empty.
         /// </summary>
         private void SpawnNextCustomer()
         {
             CustomerProfile curCustomer = customers[0];
             curCustomer.reachedPoint.transform.position = transform.position;
-            SittingPoint seat = availableTables[0].sittingPoints[availableTables[0].customersHolding];
-            Vector3 tableSeat = seat.transform
+            Transform seat = availableTables[0].CheckForSittingPosition();
+            if (seat == null)
+            {
+                noSeats = true;
+                noSeatError.SetActive(true);
+                return;
+            }
+
+            Vector3 tableSeat = seat
                 .position;
             curCustomer.transform.DOMove(curCustomer.reachedPoint.position, 1).OnComplete(() =>
             {
                 DiningOrderManager.Instance.CheckForTableClean();
 
-                // When a table needs cleaning the customer leaves, is destroyed and stays in the
-                // list. customers[0] is then destroyed, so the next call uses a dead object.
+                // When a table needs cleaning the customer gives its seat back, leaves the queue,
+                // walks out and is destroyed.
                 if (DiningOrderManager.Instance.cleanError.activeSelf)
                 {
+                    seat.GetComponent<SittingPoint>().EmptyTheSpot();
+                    customers.Remove(curCustomer);
                     curCustomer.transform.DOLookAt(transform.position, 0.2f)
                         .SetLink(gameObject).SetEase(Ease.Linear).OnComplete(() =>
                         {
@@ -168,9 +177,9 @@ namespace _Scripts.Managers
 
                                     // The customer leaves the queue only once seated, so other
                                     // arrivals in the meantime reuse the same front customer and
-                                    // seat.
+                                    // claim it another seat.
                                     customers.RemoveAt(0);
-                                    curCustomer.SetTableTarget(seat.transform);
+                                    curCustomer.SetTableTarget(seat);
                                     sittingDineInCustomers.Add(curCustomer);
                                     // An empty queue ends the batch and clears the no-seat state
                                     // so spawning can go on.

@@ -1,4 +1,3 @@
-using System.Linq;
 using _Scripts.Helpers;
 using _Scripts.Managers;
 using UnityEngine;
@@ -9,8 +8,6 @@ namespace _Scripts.Profiles
     {
         public SittingPoint[] sittingPoints;
         private DineInCustomerManager customerManager;
-
-        public int customersHolding => sittingPoints.Count(x => x.IsOccupied());
 
         private void Start()
         {

@@ -1,5 +1,5 @@
 // Stand-in for Cinemachine's CinemachineVirtualCamera: a camera rig setting holding what it follows
-// and looks at and its priority (the live camera blending is not modelled).
+// (the live camera blending is not modelled).
 using UnityEngine;
 
 namespace Cinemachine
@@ -7,10 +7,5 @@ namespace Cinemachine
     public class CinemachineVirtualCamera : MonoBehaviour
     {
         public Transform Follow { get; set; }
-
-        public Transform LookAt { get; set; }
-
-        // Cinemachine's default priority for a new virtual camera.
-        public int Priority { get; set; } = 10;
     }
 }

@@ -25,11 +25,6 @@ namespace DG.Tweening
                 (s, e, k) => target.localScale = Lerp(s, e, k));
         }
 
-        public static Tweener DOScale(this Transform target, float endValue, float duration)
-        {
-            return target.DOScale(Vector3.one * endValue, duration);
-        }
-
         public static Tweener DORotate(this Transform target, Vector3 endValue, float duration,
             RotateMode mode = RotateMode.Fast)
         {
@@ -107,20 +102,16 @@ namespace DG.Tweening
 
         private static Vector3 RotationEnd(Vector3 start, Vector3 endValue, RotateMode mode)
         {
-            return mode == RotateMode.WorldAxisAdd || mode == RotateMode.LocalAxisAdd ? start + endValue : endValue;
+            return mode == RotateMode.LocalAxisAdd ? start + endValue : endValue;
         }
 
-        // s and e are Euler angles; the add modes turn by e - s about the world or local axes.
+        // s and e are Euler angles; the add mode turns by e - s about the local axes.
         private static Quaternion Rotate(Vector3 s, Vector3 e, float k, RotateMode mode)
         {
             switch (mode)
             {
                 case RotateMode.Fast:
                     return k == 1f ? Quaternion.Euler(e) : Quaternion.SlerpUnclamped(Quaternion.Euler(s), Quaternion.Euler(e), k);
-                case RotateMode.FastBeyond360:
-                    return Quaternion.Euler(Lerp(s, e, k));
-                case RotateMode.WorldAxisAdd:
-                    return Quaternion.Euler((e - s) * k) * Quaternion.Euler(s);
                 default:
                     return Quaternion.Euler(s) * Quaternion.Euler((e - s) * k);
             }

@@ -34,9 +34,8 @@ namespace DG.Tweening
         {
         }
 
-        // Shows the value at eased progress k of loop shift (non-zero only for incremental loops);
-        // a bare tween shows nothing.
-        internal virtual void Evaluate(int shift, float k)
+        // Shows the value at eased progress k; a bare tween shows nothing.
+        internal virtual void Evaluate(float k)
         {
         }
 
@@ -76,7 +75,7 @@ namespace DG.Tweening
         {
             bool backwards = loopType == LoopType.Yoyo && loop % 2 == 1;
             float k = EaseCurves.Evaluate(ease, backwards ? 1f - progress : progress);
-            Evaluate(loopType == LoopType.Incremental ? loop : 0, k);
+            Evaluate(k);
         }
 
         // Sets the final value of the last loop, then calls OnComplete.
@@ -150,10 +149,9 @@ namespace DG.Tweening
             end = endFromStart(start);
         }
 
-        internal override void Evaluate(int shift, float k)
+        internal override void Evaluate(float k)
         {
-            Vector3 step = (end - start) * shift;
-            apply(start + step, end + step, k);
+            apply(start, end, k);
         }
     }
 
@@ -200,25 +198,6 @@ namespace DG.Tweening
         public static T Play<T>(this T t) where T : Tween
         {
             return t;
-        }
-
-        // complete: jump to the end value and call OnComplete first.
-        public static void Kill(this Tween t, bool complete = false)
-        {
-            if (!t.active)
-            {
-                return;
-            }
-            if (complete)
-            {
-                t.Complete();
-            }
-            t.active = false;
-        }
-
-        public static bool IsActive(this Tween t)
-        {
-            return t.active;
         }
     }
 

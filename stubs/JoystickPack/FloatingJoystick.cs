@@ -19,8 +19,4 @@ public class FloatingJoystick : MonoBehaviour
             direction = length > 1f ? value / length : value;
         }
     }
-
-    public float Horizontal => direction.x;
-
-    public float Vertical => direction.y;
 }

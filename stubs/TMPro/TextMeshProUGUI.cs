@@ -1,4 +1,4 @@
-// Stand-in for TextMesh Pro (TMPro): TMP_Text and TextMeshProUGUI keep the text and its color.
+// Stand-in for TextMesh Pro (TMPro): TMP_Text and TextMeshProUGUI keep the text.
 using UnityEngine;
 
 namespace TMPro
@@ -13,8 +13,6 @@ namespace TMPro
             get => content;
             set => content = value ?? "";
         }
-
-        public Color color { get; set; } = Color.white;
     }
 
     public class TextMeshProUGUI : TMP_Text

@@ -1,4 +1,4 @@
-// Stand-in for Unity UI (UnityEngine.UI): Image, with its fill amount and tint color.
+// Stand-in for Unity UI (UnityEngine.UI): Image, with its fill amount.
 namespace UnityEngine.UI
 {
     public class Image : Behaviour
@@ -11,7 +11,5 @@ namespace UnityEngine.UI
             get => fill;
             set => fill = Mathf.Clamp01(value);
         }
-
-        public Color color { get; set; } = Color.white;
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): coroutines (YieldInstruction, WaitForSeconds, WaitUntil, ...)
+// Stand-in for the Unity engine (UnityEngine): coroutines (YieldInstruction, WaitForSeconds, Coroutine)
 // and MonoBehaviour.Invoke/InvokeRepeating, driven once per frame by Host.Step.
 using System;
 using System.Collections;
@@ -21,39 +21,6 @@ namespace UnityEngine
         {
             this.seconds = seconds;
         }
-    }
-
-    /// <summary>Base of WaitUntil/WaitWhile: runs as a sub-coroutine that yields each frame while keepWaiting.</summary>
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        void IEnumerator.Reset() => throw new NotSupportedException();
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-
-        public WaitUntil(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
-        public override bool keepWaiting => !predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
-        public override bool keepWaiting => predicate();
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -181,9 +148,6 @@ namespace UnityEngine
 
         internal static void CancelInvoke(MonoBehaviour owner, string name) =>
             invocations.ForEach(i => i.cancelled |= ReferenceEquals(i.owner, owner) && (name == null || i.name == name));
-
-        internal static bool IsInvoking(MonoBehaviour owner, string name) =>
-            invocations.Any(i => !i.cancelled && ReferenceEquals(i.owner, owner) && (name == null || i.name == name));
 
         /// <summary>Calls every due invoke (skipped while the object is inactive); a fast repeating one catches up.</summary>
         internal static void RunInvokes()

@@ -13,24 +13,12 @@ namespace UnityEngine
         internal bool activeFlag = true;
         private string tagName = "Untagged";
 
-        public GameObject()
-            : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
         {
             this.name = name;
             transform = new Transform(this);
             components.Add(transform);
             Host.Register(this);
-        }
-
-        public GameObject(string name, params Type[] components)
-            : this(name)
-        {
-            foreach (var type in components)
-                AddComponent(type);
         }
 
         public Transform transform { get; }
@@ -101,12 +89,6 @@ namespace UnityEngine
         public Component GetComponent(Type type) => components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
 
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
-
         /// <summary>Self first, then the children depth-first; inactive objects are skipped unless includeInactive.</summary>
         public T GetComponentInChildren<T>(bool includeInactive = false) => Below(includeInactive).OfType<T>().FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Below(includeInactive).OfType<T>().ToArray();
@@ -125,21 +107,7 @@ namespace UnityEngine
             }
         }
 
-        public T GetComponentInParent<T>(bool includeInactive = false)
-        {
-            for (var t = transform; t != null; t = t.par)
-            {
-                if ((includeInactive || t.gameObject.activeInHierarchy) && t.gameObject.GetComponent(typeof(T)) is T found)
-                    return found;
-            }
-            return default;
-        }
-
-        /// <summary>The first active GameObject with that name, in creation order.</summary>
-        public static GameObject Find(string name) => Host.FindAll(typeof(GameObject)).Cast<GameObject>().FirstOrDefault(go => go.name == name);
-
         public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
         public static GameObject[] FindGameObjectsWithTag(string tag) => Host.FindAll(typeof(GameObject)).Cast<GameObject>().Where(go => go.CompareTag(tag)).ToArray();
     }
 
@@ -157,26 +125,11 @@ namespace UnityEngine
         public GameObject gameObject => go;
         public Transform transform => go?.transform;
 
-        public override string name
-        {
-            get => go?.name ?? base.name;
-            set => go.name = value;
-        }
-
-        public string tag
-        {
-            get => go.tag;
-            set => go.tag = value;
-        }
+        public override string name => go?.name ?? base.name;
 
         public bool CompareTag(string tag) => go.CompareTag(tag);
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
-        public bool TryGetComponent<T>(out T component) => go.TryGetComponent(out component);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>(bool includeInactive = false) => go.GetComponentInParent<T>(includeInactive);
     }
 
     public class Behaviour : Component
@@ -198,9 +151,6 @@ namespace UnityEngine
                     Host.UpdateBehaviour(this);
             }
         }
-
-        /// <summary>True from OnEnable to OnDisable: enabled, awake, and on an active GameObject.</summary>
-        public bool isActiveAndEnabled => live;
     }
 
     public class MonoBehaviour : Behaviour
@@ -209,16 +159,10 @@ namespace UnityEngine
 
         /// <summary>Stops the coroutine started with this very enumerator; a fresh one stops nothing.</summary>
         public void StopCoroutine(IEnumerator routine) => Scheduler.Stop(this, c => ReferenceEquals(c.root, routine));
-        public void StopCoroutine(Coroutine routine) => Scheduler.Stop(this, c => ReferenceEquals(c, routine));
         public void StopAllCoroutines() => Scheduler.Stop(this, c => true);
 
         public void Invoke(string methodName, float time) => Scheduler.AddInvoke(this, methodName, time, -1f);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Scheduler.AddInvoke(this, methodName, time, repeatRate);
-        public void CancelInvoke() => Scheduler.CancelInvoke(this, null);
         public void CancelInvoke(string methodName) => Scheduler.CancelInvoke(this, methodName);
-        public bool IsInvoking() => Scheduler.IsInvoking(this, null);
-        public bool IsInvoking(string methodName) => Scheduler.IsInvoking(this, methodName);
-
-        public static void print(object message) => Debug.Log(message);
     }
 }

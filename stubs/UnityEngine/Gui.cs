@@ -9,30 +9,11 @@ namespace UnityEngine
     {
         public int fontSize;
         public float fixedHeight;
-        public float fixedWidth;
-        public bool wordWrap;
-
-        public GUIStyle()
-        {
-        }
-
-        public GUIStyle(GUIStyle other)
-        {
-            (fontSize, fixedHeight, fixedWidth, wordWrap) = (other.fontSize, other.fixedHeight, other.fixedWidth, other.wordWrap);
-        }
     }
 
-    /// <summary>A layout hint such as Width(200); there is no layout, so it only describes itself.</summary>
+    /// <summary>A layout hint such as Width(200); there is no layout, so it holds nothing.</summary>
     public sealed class GUILayoutOption
     {
-        private readonly string text;
-
-        internal GUILayoutOption(string text)
-        {
-            this.text = text;
-        }
-
-        public override string ToString() => text;
     }
 
     public static class GUI
@@ -42,16 +23,10 @@ namespace UnityEngine
 
     public static class GUILayout
     {
-        public static GUILayoutOption Width(float width) => new GUILayoutOption($"Width({width})");
-        public static GUILayoutOption Height(float height) => new GUILayoutOption($"Height({height})");
-        public static GUILayoutOption MinWidth(float width) => new GUILayoutOption($"MinWidth({width})");
-        public static GUILayoutOption MinHeight(float height) => new GUILayoutOption($"MinHeight({height})");
-        public static GUILayoutOption ExpandWidth(bool expand) => new GUILayoutOption($"ExpandWidth({expand})");
+        public static GUILayoutOption Width(float width) => new GUILayoutOption();
 
         public static void BeginHorizontal(params GUILayoutOption[] options) => GuiRecorder.Begin(true);
         public static void EndHorizontal() => GuiRecorder.End();
-        public static void BeginVertical(params GUILayoutOption[] options) => GuiRecorder.Begin(false);
-        public static void EndVertical() => GuiRecorder.End();
         public static void EndScrollView() => GuiRecorder.End();
 
         /// <summary>Nothing scrolls, so the position comes back unchanged.</summary>
@@ -62,15 +37,12 @@ namespace UnityEngine
         }
 
         public static void Label(string text, params GUILayoutOption[] options) => GuiRecorder.Label(text);
-        public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) => GuiRecorder.Label(text);
-        public static bool Button(string text, params GUILayoutOption[] options) => GuiRecorder.Button(text);
         public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) => GuiRecorder.Button(text);
         public static string TextField(string text, params GUILayoutOption[] options) => GuiRecorder.TextField(text);
         public static bool Toggle(bool value, string text, params GUILayoutOption[] options) => GuiRecorder.Toggle(value, text);
 
         /// <summary>Draws nothing; outside a row it parts a label from the control below it.</summary>
         public static void Space(float pixels) => GuiRecorder.Gap();
-        public static void FlexibleSpace() => GuiRecorder.Gap();
     }
 
     internal static class GuiRecorder

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): the player loop. Host (not a Unity API) plays Unity's part for the
-// console example and the tests: it steps frames, delivers messages and resets the world. Also Time, Debug,
-// PlayerPrefs and Application.
+// console example and the tests: it steps frames, delivers messages and resets the world. Also Time, Debug
+// and PlayerPrefs.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -90,12 +90,11 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Steps frames of dt until the given game time has passed (counted in frames while timeScale is 0).</summary>
+        /// <summary>Steps frames of dt until the given game time has passed.</summary>
         public static void Run(float seconds, float dt = 0.02f)
         {
             double end = Time.now + seconds;
-            int frames = (int)Math.Ceiling(seconds / dt - 1e-4);
-            while (Time.timeScale > 0f ? Time.now < end - 1e-6 : frames-- > 0)
+            while (Time.now < end - 1e-6)
                 Step(dt);
         }
 
@@ -116,31 +115,19 @@ namespace UnityEngine
             GuiRecorder.Clear();
             PlayerPrefs.DeleteAll();
             Time.Reset();
-            LayerMask.ResetNames();
             Random.InitState(0);
             WorldReset?.Invoke();
         }
 
         /// <summary>
-        /// Sets a field by name (any visibility, base classes too), as a scene file sets serialized fields; an int is
-        /// converted to float, double, LayerMask or an enum, a double to float. Returns target.
+        /// Sets a field by name (any visibility, base classes too), as a scene file sets serialized fields. Returns target.
         /// </summary>
         public static T Set<T>(T target, string field, object value)
         {
             var info = FindField(target.GetType(), field);
             var type = info.FieldType;
             if (value != null && !type.IsInstanceOfType(value))
-            {
-                value = value switch
-                {
-                    int i when type == typeof(float) => (float)i,
-                    int i when type == typeof(double) => (double)i,
-                    int i when type == typeof(LayerMask) => (LayerMask)i,
-                    int i when type.IsEnum => Enum.ToObject(type, i),
-                    double d when type == typeof(float) => (float)d,
-                    _ => throw new ArgumentException($"Cannot assign {value.GetType().Name} to {type.Name} field '{field}' of {target.GetType().Name}"),
-                };
-            }
+                throw new ArgumentException($"Cannot assign {value.GetType().Name} to {type.Name} field '{field}' of {target.GetType().Name}");
             info.SetValue(target, value);
             return target;
         }
@@ -353,17 +340,12 @@ namespace UnityEngine
     {
         internal static double now;
 
-        public static float time => (float)now;
         public static float deltaTime { get; private set; }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
         public static int frameCount { get; private set; }
-
-        /// <summary>Scales the frame's dt into game time (deltaTime, time, timers).</summary>
-        public static float timeScale { get; set; } = 1f;
 
         internal static void BeginFrame(float dt)
         {
-            deltaTime = fixedDeltaTime = dt * timeScale;
+            deltaTime = dt;
             now += deltaTime;
             frameCount++;
         }
@@ -372,9 +354,7 @@ namespace UnityEngine
         {
             now = 0;
             deltaTime = 0f;
-            fixedDeltaTime = 0.02f;
             frameCount = 0;
-            timeScale = 1f;
         }
     }
 
@@ -384,7 +364,6 @@ namespace UnityEngine
         public static void Log(object message) => Console.Out.WriteLine(message ?? "Null");
         public static void LogWarning(object message) => Console.Out.WriteLine("Warning: " + (message ?? "Null"));
         public static void LogError(object message) => Console.Out.WriteLine("Error: " + (message ?? "Null"));
-        public static void LogException(Exception exception) => Host.Report(exception);
     }
 
     /// <summary>Preferences kept in memory; a key read with another type than it was set with gives the default.</summary>
@@ -394,20 +373,9 @@ namespace UnityEngine
 
         public static void SetInt(string key, int value) => values[key] = value;
         public static void SetFloat(string key, float value) => values[key] = value;
-        public static void SetString(string key, string value) => values[key] = value;
         public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0f) => values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
-        public static bool HasKey(string key) => values.ContainsKey(key);
-        public static void DeleteKey(string key) => values.Remove(key);
         public static void DeleteAll() => values.Clear();
-
-        /// <summary>The store lives in memory only: saving compacts it and keeps every value.</summary>
-        public static void Save() => values.TrimExcess();
-    }
-
-    public static class Application
-    {
-        public static bool isPlaying => true;
     }
 }

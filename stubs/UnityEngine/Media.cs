@@ -15,8 +15,6 @@ namespace UnityEngine
             this.hash = hash;
         }
 
-        public int shortNameHash => hash;
-
         /// <summary>Matches the state name, with or without its layer path ("Base Layer.Idle").</summary>
         public bool IsName(string name) => Animator.StringToHash(name.Substring(name.LastIndexOf('.') + 1)) == hash || Animator.StringToHash(name) == hash;
     }
@@ -26,45 +24,27 @@ namespace UnityEngine
         private readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
         private int stateHash;
 
-        public float speed { get; set; } = 1f;
-
         /// <summary>Stable 32-bit FNV-1a hash of the name, the same in every run.</summary>
         public static int StringToHash(string name) => (int)(name ?? "").Aggregate(2166136261u, (hash, ch) => (hash ^ ch) * 16777619u);
 
-        public void SetFloat(string name, float value) => parameters[StringToHash(name)] = value;
         public void SetFloat(int id, float value) => parameters[id] = value;
-        public void SetBool(string name, bool value) => parameters[StringToHash(name)] = value;
         public void SetBool(int id, bool value) => parameters[id] = value;
-        public void SetInteger(string name, int value) => parameters[StringToHash(name)] = value;
-        public void SetInteger(int id, int value) => parameters[id] = value;
-        public void SetTrigger(string name) => parameters[StringToHash(name)] = true;
         public void SetTrigger(int id) => parameters[id] = true;
-        public void ResetTrigger(string name) => parameters[StringToHash(name)] = false;
-        public void ResetTrigger(int id) => parameters[id] = false;
         public float GetFloat(string name) => GetFloat(StringToHash(name));
         public float GetFloat(int id) => parameters.TryGetValue(id, out var v) && v is float f ? f : 0f;
-        public bool GetBool(string name) => GetBool(StringToHash(name));
-        public bool GetBool(int id) => parameters.TryGetValue(id, out var v) && v is bool b && b;
-        public int GetInteger(string name) => GetInteger(StringToHash(name));
-        public int GetInteger(int id) => parameters.TryGetValue(id, out var v) && v is int i ? i : 0;
 
         public void Play(string stateName, int layer = -1) => stateHash = StringToHash(stateName);
-        public void Play(int stateNameHash, int layer = -1) => stateHash = stateNameHash;
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo(stateHash);
     }
 
     /// <summary>Play state only; particles exist only as a count that Emit raises and Clear empties.</summary>
     public class ParticleSystem : Component
     {
-        private bool paused;
-
         public bool isPlaying { get; private set; }
-        public bool isStopped => !isPlaying && !paused;
         public int particleCount { get; private set; }
 
-        public void Play() => (isPlaying, paused) = (true, false);
-        public void Stop() => (isPlaying, paused) = (false, false);
-        public void Pause() => (paused, isPlaying) = (isPlaying || paused, false);
+        public void Play() => isPlaying = true;
+        public void Stop() => isPlaying = false;
         public void Emit(int count) => particleCount += Math.Max(0, count);
         public void Clear() => particleCount = 0;
     }
@@ -83,19 +63,11 @@ namespace UnityEngine
         {
         }
 
-        public Material(Shader shader)
-        {
-            this.shader = shader;
-        }
-
         public Material(Material source)
         {
-            (name, shader, color) = (source.name, source.shader, source.color);
+            name = source.name;
             offsets = new Dictionary<int, Vector2>(source.offsets);
         }
-
-        public Shader shader { get; set; }
-        public Color color { get; set; } = Color.white;
 
         public Vector2 mainTextureOffset
         {
@@ -103,7 +75,6 @@ namespace UnityEngine
             set => SetTextureOffset(MainTex, value);
         }
 
-        public void SetTextureOffset(string name, Vector2 value) => SetTextureOffset(Shader.PropertyToID(name), value);
         public void SetTextureOffset(int nameID, Vector2 value) => offsets[nameID] = value;
         public Vector2 GetTextureOffset(string name) => GetTextureOffset(Shader.PropertyToID(name));
         public Vector2 GetTextureOffset(int nameID) => offsets.TryGetValue(nameID, out var v) ? v : Vector2.zero;
@@ -116,13 +87,11 @@ namespace UnityEngine
 
         public Material sharedMaterial
         {
-            get => slots.FirstOrDefault();
             set => sharedMaterials = new[] { value };
         }
 
         public Material[] sharedMaterials
         {
-            get => (Material[])slots.Clone();
             set => (slots, instancedFor) = ((Material[])value.Clone(), 0);
         }
 
@@ -130,7 +99,6 @@ namespace UnityEngine
         public Material material
         {
             get => materials.FirstOrDefault();
-            set => materials = new[] { value };
         }
 
         public Material[] materials
@@ -141,7 +109,6 @@ namespace UnityEngine
                     (slots, instancedFor) = (slots.Select(m => m == null ? null : new Material(m) { name = m.name + " (Instance)" }).ToArray(), id);
                 return (Material[])slots.Clone();
             }
-            set => (slots, instancedFor) = ((Material[])value.Clone(), id);
         }
     }
 
@@ -151,8 +118,6 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public float fieldOfView { get; set; } = 60f;
-
         /// <summary>The first enabled Camera on an active GameObject tagged "MainCamera".</summary>
         public static Camera main => Host.FindAll(typeof(Camera)).Cast<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
     }
@@ -185,9 +150,6 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool playOnAwake { get; set; } = true;
-        public bool mute { get; set; }
-        public float spatialBlend { get; set; }
 
         /// <summary>True from Play until Stop, or until the clip's length has passed when not looping.</summary>
         public bool isPlaying => (playing && (loop || Time.now < clipEnd)) || Time.now < oneShotEnd;
@@ -217,11 +179,8 @@ namespace UnityEngine
 
         public void Pause() => (playing, oneShotEnd) = (false, 0);
 
-        private void OnEnable()
-        {
-            if (playOnAwake)
-                Play();
-        }
+        // Play On Awake is on, as Unity's default.
+        private void OnEnable() => Play();
 
         private void OnDisable() => Pause();
     }

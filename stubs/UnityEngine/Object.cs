@@ -18,8 +18,6 @@ namespace UnityEngine
 
         public virtual string name { get; set; } = "";
 
-        public int GetInstanceID() => id;
-        public override string ToString() => name;
         public override bool Equals(object other) => other == null ? !IsAlive(this) : other is Object o && this == o;
         public override int GetHashCode() => id;
 
@@ -31,7 +29,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o) => IsAlive(o);
 
         public static void Destroy(Object obj, float t = 0f) => Host.QueueDestroy(obj, t);
-        public static void DestroyImmediate(Object obj) => Host.DestroyNow(obj);
 
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static Object FindObjectOfType(Type type) => Host.FindAll(type).FirstOrDefault();
@@ -41,10 +38,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, null, true, position, rotation);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Clone(original, parent, true, position, rotation);
         public static T Instantiate<T>(T original, Transform parent, bool worldSpace = false) where T : Object => (T)Clone(original, parent, worldSpace, null, null);
-        public static Object Instantiate(Object original) => Clone(original, null, true, null, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, null, true, position, rotation);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Clone(original, parent, true, position, rotation);
-        public static Object Instantiate(Object original, Transform parent, bool worldSpace = false) => Clone(original, parent, worldSpace, null, null);
 
         private static Object Clone(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
         {

@@ -17,7 +17,6 @@ namespace UnityEngine
             extents = size * 0.5f;
         }
 
-        public Vector3 size => extents * 2f;
         public Vector3 min => center - extents;
         public Vector3 max => center + extents;
 
@@ -31,100 +30,48 @@ namespace UnityEngine
         public Vector3 center;
         public Vector3 size = Vector3.one;
 
-        public bool enabled { get; set; } = true;
-
         /// <summary>World box: the local center through the transform, half-extents scaled by lossyScale.</summary>
         public Bounds bounds
         {
             get
             {
                 var s = transform.lossyScale;
-                var half = Vector3.Scale(LocalHalfExtents(), new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)));
+                var half = Vector3.Scale(size * 0.5f, new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)));
                 return new Bounds(transform.TransformPoint(center), half * 2f);
             }
         }
-
-        internal virtual Vector3 LocalHalfExtents() => size * 0.5f;
     }
 
     public class BoxCollider : Collider
     {
     }
 
-    public class SphereCollider : Collider
-    {
-        public float radius = 0.5f;
-
-        internal override Vector3 LocalHalfExtents() => Vector3.one * radius;
-    }
-
-    /// <summary>A capsule along Y: radius around it, height along it.</summary>
-    public class CapsuleCollider : Collider
-    {
-        public float radius = 0.5f;
-        public float height = 2f;
-
-        internal override Vector3 LocalHalfExtents() => new Vector3(radius, Math.Max(radius, height * 0.5f), radius);
-    }
-
-    /// <summary>Plain state: MovePosition and MoveRotation set the transform at once; nothing is simulated.</summary>
+    /// <summary>Plain state: MovePosition sets the transform at once; nothing is simulated.</summary>
     public class Rigidbody : Component
     {
-        public Vector3 velocity;
-        public bool isKinematic;
-        public bool useGravity = true;
-
         public void MovePosition(Vector3 position) => transform.position = position;
-        public void MoveRotation(Quaternion rotation) => transform.rotation = rotation;
     }
 
     public struct LayerMask
     {
-        private static readonly string[] BuiltIn = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" };
-        private static readonly string[] names = new string[32];
-
-        static LayerMask()
-        {
-            ResetNames();
-        }
-
         public int value { get; set; }
 
         public static implicit operator int(LayerMask m) => m.value;
         public static implicit operator LayerMask(int value) => new LayerMask { value = value };
-
-        /// <summary>Host API (not Unity): names a layer, as the project's tag manager would.</summary>
-        public static void SetLayerName(int layer, string name) => names[layer] = name;
-
-        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
-        public static int NameToLayer(string name) => Array.IndexOf(names, name);
-        public static int GetMask(params string[] layerNames) => layerNames.Select(NameToLayer).Where(l => l >= 0).Aggregate(0, (m, l) => m | (1 << l));
-
-        internal static void ResetNames()
-        {
-            Array.Clear(names);
-            BuiltIn.CopyTo(names, 0);
-        }
     }
 
     public struct RaycastHit
     {
         public Collider collider;
-        public Vector3 point;
         public float distance;
-
-        public Transform transform => collider != null ? collider.transform : null;
     }
 
     public static class Physics
     {
         private static Dictionary<long, (Collider a, Collider b)> touching = new Dictionary<long, (Collider, Collider)>();
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = -1) =>
-            Raycast(origin, direction, out _, maxDistance, layerMask);
-
         /// <summary>
-        /// The nearest enabled collider on an active object whose layer is in the mask, hit within maxDistance;
+        /// The nearest collider on an active object whose layer is in the mask, hit within maxDistance;
         /// as in Unity, a box that contains the origin is not hit.
         /// </summary>
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = -1)
@@ -139,7 +86,7 @@ namespace UnityEngine
                 Slab(origin.y, dir.y, box.min.y, box.max.y, ref near, ref far);
                 Slab(origin.z, dir.z, box.min.z, box.max.z, ref near, ref far);
                 if (near <= far && near >= 0f && near <= maxDistance && (hitInfo.collider == null || near < hitInfo.distance))
-                    hitInfo = new RaycastHit { collider = c, point = origin + dir * near, distance = near };
+                    hitInfo = new RaycastHit { collider = c, distance = near };
             }
             return hitInfo.collider != null;
         }
@@ -159,7 +106,7 @@ namespace UnityEngine
         }
 
         private static List<Collider> Active() =>
-            Host.components.OfType<Collider>().Where(c => !c.destroyed && c.enabled && c.gameObject.activeInHierarchy).ToList();
+            Host.components.OfType<Collider>().Where(c => !c.destroyed && c.gameObject.activeInHierarchy).ToList();
 
         /// <summary>
         /// Pairs of boxes that touch, one of them a trigger, on different GameObjects: OnTriggerExit for pairs that

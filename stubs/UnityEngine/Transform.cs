@@ -1,16 +1,9 @@
 // Stand-in for the Unity engine (UnityEngine): Transform, a node of the parent chain (world = parent * T * R * S).
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space
-    {
-        World,
-        Self,
-    }
-
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Vector3 lp;
         internal Quaternion lr = Quaternion.identity;
@@ -33,9 +26,6 @@ namespace UnityEngine
         public int childCount => kids.Count;
         public Transform GetChild(int index) => kids[index];
 
-        /// <summary>Enumerates a snapshot of the children, in order.</summary>
-        public IEnumerator GetEnumerator() => kids.ToArray().GetEnumerator();
-
         public Vector3 localPosition
         {
             get => lp;
@@ -44,7 +34,6 @@ namespace UnityEngine
 
         public Quaternion localRotation
         {
-            get => lr;
             set => lr = value;
         }
 
@@ -75,17 +64,13 @@ namespace UnityEngine
         public Vector3 eulerAngles
         {
             get => rotation.eulerAngles;
-            set => rotation = Quaternion.Euler(value);
         }
 
         public Vector3 forward
         {
             get => rotation * Vector3.forward;
-            set => rotation = Quaternion.LookRotation(value);
         }
 
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
         public Vector3 lossyScale => par == null ? ls : Vector3.Scale(par.lossyScale, ls);
 
         public Vector3 TransformPoint(Vector3 point)
@@ -95,8 +80,6 @@ namespace UnityEngine
         }
 
         public Vector3 InverseTransformPoint(Vector3 point) => Divide(Quaternion.Inverse(lr) * ((par == null ? point : par.InverseTransformPoint(point)) - lp), ls);
-
-        public void Translate(Vector3 translation, Space relativeTo = Space.Self) => position += relativeTo == Space.Self ? rotation * translation : translation;
 
         public void SetPositionAndRotation(Vector3 position, Quaternion rotation)
         {

@@ -191,16 +191,6 @@ namespace DG.Tweening
         }
     }
 
-    public static class TweenExtensions
-    {
-        // Tweens play as soon as they are created (DOTween's default autoPlay) and nothing here
-        // pauses them, so Play only hands the tween back for chaining.
-        public static T Play<T>(this T t) where T : Tween
-        {
-            return t;
-        }
-    }
-
     internal static class TweenRunner
     {
         private static readonly List<Tween> tweens = new List<Tween>();

@@ -140,7 +140,7 @@ internal static class Program
         Console.WriteLine($"    player=({p.x:0.0}, {p.z:0.0}) carrying={Restaurant.Find<PlayerMovement>().GetComponent<StackingSystem>().stackingHandler.grabbables.Count}" +
                           $" pile={Restaurant.Find<CashGenerationSystem>().cashMade.Count} queue={dineIn.customers.Count}" +
                           $" seated={dineIn.sittingDineInCustomers.Count} eating={Restaurant.Find<DiningOrderManager>().eatingCustomers.Count}" +
-                          $" cleanError={Restaurant.Find<DiningOrderManager>().cleanError.activeSelf}" +
+                          $" cleanError={Restaurant.Find<DiningOrderManager>().cleanError.activeSelf} noSeatError={Restaurant.Named("NoSeatError").activeSelf}" +
                           $" doneFood={Restaurant.Named("DoneFood").GetComponent<StackingHandler>().grabbables.Count}" +
                           $" soups={Restaurant.Named("SoupStack").transform.childCount}{(Restaurant.Named("MaxText").activeInHierarchy ? " MAX" : "")} dirty={Restaurant.Named("DirtyStack").transform.childCount}" +
                           $" clean={Restaurant.Named("CleanStack").transform.childCount} belt={Restaurant.Named("Conveyor").GetComponent<Renderer>().material.mainTextureOffset.x:0.0}" +

@@ -153,6 +153,15 @@ namespace Tests
             Assert.True(Manager.noSeats);
             Assert.True(Manager.noSeatError.activeSelf);
             Assert.Equal(Manager.transform.position, customer.transform.position);
+
+            // A freed seat sends the waiting customer to it; the next one arrives once it is seated.
+            table.sittingPoints[2].EmptyTheSpot();
+            Host.Run(3f);
+            Assert.Empty(Manager.customers);
+            Assert.False(Manager.noSeatError.activeSelf);
+            Assert.Equal(table.sittingPoints[2].transform.position, customer.transform.position);
+            Host.Run(1.5f);
+            Assert.Single(Manager.customers);
         }
 
         [Fact]

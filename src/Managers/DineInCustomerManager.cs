@@ -74,6 +74,16 @@ namespace _Scripts.Managers
         private void LateUpdate()
         {
             curTimer += Time.deltaTime;
+            // A seat freed while the front customer waits ends no-seat mode and sends it on. The
+            // spawn timer restarts as after a spawn, so the next arrival comes once it is seated.
+            if (noSeats && availableTables[0].AnySpotAvailable())
+            {
+                noSeats = false;
+                noSeatError.SetActive(false);
+                curTimer = 0;
+                SpawnNextCustomer();
+            }
+
             // Spawns only when started, the queue is below its cap, a table exists and no-seat
             // mode is off. The timer keeps counting while blocked, so a spawn happens on the first
             // frame the conditions allow.

@@ -44,6 +44,20 @@ namespace Tests
         }
 
         [Fact]
+        public void ACustomerArrivingWhileTheFrontOneWalksToItsSeatIsSeatedNext()
+        {
+            Host.Set(Manager, "spawnDelay", 1.5f);
+            Host.Run(4.4f);
+            Manager.startSystem = false;
+            Host.Run(5f);
+            var seats = Named("Table").GetComponent<DiningTableProfile>().sittingPoints;
+            Assert.Empty(Manager.customers);
+            Assert.Equal(2, Manager.sittingDineInCustomers.Distinct().Count());
+            Assert.Equal(seats[1].transform.position, Manager.sittingDineInCustomers[1].transform.position);
+            Assert.False(seats[2].IsOccupied());
+        }
+
+        [Fact]
         public void WaitingCustomersStepForwardByThePlacingOffset()
         {
             Manager.startSystem = false;

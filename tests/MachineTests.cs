@@ -48,6 +48,15 @@ namespace Tests
 
             machine.ActivateAdditionalMachine();
             Assert.True(Named("SecondPot").activeSelf);
+
+            // A later load keeps the saved speed-up as it is.
+            Host.Reset();
+            PlayerPrefs.SetInt("SoupMachine1", 1);
+            PlayerPrefs.SetFloat("SoupDecreasing1", 0.04f);
+            Restaurant.Build();
+            Find<SoupMachineProfile>().ActivateMainMachine();
+            Assert.Equal(0.04f, PrefsAccess.Instance.FloatPrefs["SoupDecreasing1"], 4);
+            Assert.Equal(1.5f, Host.Get<float>(Find<SoupMachineProfile>(), "workingDelay"), 4);
         }
 
         [Fact]
@@ -78,6 +87,7 @@ namespace Tests
             Assert.Null(worker.GetComponent<VanityControl>());
             Assert.True(worker.GetComponent<Animator>().enabled);
             Assert.True(Find<SinkMachineProfile>().hasWorker);
+            Assert.Equal(5, PrefsAccess.Instance.IntPrefs["WashingLimit1"]);
             Assert.Equal(0, Named("CleanStack").transform.childCount);
             Host.Run(1.6f);
             Assert.Equal(3, Named("CleanStack").transform.childCount);
@@ -85,8 +95,10 @@ namespace Tests
             Host.Reset();
             PlayerPrefs.SetInt("tutorialCompleted", 1);
             PlayerPrefs.SetInt("CleaningDishes1", 2);
+            PlayerPrefs.SetInt("WashingLimit1", 5);
             Restaurant.Build();
             Host.Step();
+            Assert.Equal(5, PrefsAccess.Instance.IntPrefs["WashingLimit1"]);
             Assert.Equal(2, Named("CleanStack").transform.childCount);
             Assert.Equal(2 * 0.25f, Named("CleanStack").transform.GetChild(1).localPosition.y, 3);
         }

@@ -42,7 +42,8 @@ namespace Tests
             Assert.Equal(1, PrefsAccess.Instance.IntPrefs["ReceptionProfit"]);
             Assert.Equal(12, extraCash.childCount);
 
-            StandAt("ReceptionUpgrade", 0.1f);
+            StandAt("ReceptionUpgrade", 1);
+            Assert.Equal(0, extraCash.childCount);
             EventsManager.IncrementProfits();
             Host.Run(1);
             Assert.Equal(2, PrefsAccess.Instance.IntPrefs["ReceptionProfit"]);

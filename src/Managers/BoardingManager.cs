@@ -211,8 +211,8 @@ namespace _Scripts.Managers
 
                     missionText.text = "GRAB THE HOTDOG TO CUSTOMER!";
                     trayPickTarget.gameObject.SetActive(false);
-                    waypointMarker.target = soupPickPos;
-                    arrowPointer.target = soupPickPos;
+                    waypointMarker.target = trayPickPos;
+                    arrowPointer.target = trayPickPos;
                     // Pointers come back only if curStateIndex is TRAYPICK, which ShowHighlight
                     // sets before calling here.
                     EnableItemOnState(BoardingState.TRAYPICK);

@@ -45,6 +45,10 @@ namespace _Scripts.Managers
 
         private float curTimer;
         private Vector3 reachingOffset;
+        // Customers still walking in to the counter, not yet in the queue.
+        private int walkingIn;
+        // The front customer already sent to its seat.
+        private CustomerProfile sentCustomer;
 
         public bool startSystem;
         
@@ -87,7 +91,7 @@ namespace _Scripts.Managers
             // Spawns only when started, the queue is below its cap, a table exists and no-seat
             // mode is off. The timer keeps counting while blocked, so a spawn happens on the first
             // frame the conditions allow.
-            if (curTimer >= spawnDelay && customers.Count < maxCustomersAtOnce && spawnPos != null && availableTables.Count > 0 && !noSeats && startSystem)
+            if (curTimer >= spawnDelay && customers.Count + walkingIn < maxCustomersAtOnce && spawnPos != null && availableTables.Count > 0 && !noSeats && startSystem)
             {
                 curTimer = 0;
                 SpawnCustomer();
@@ -110,10 +114,12 @@ namespace _Scripts.Managers
 
             CustomerProfile customerProfile = Instantiate(customerPrefab, newPos, spawnPos.rotation);
             customerProfile.SetReachingAndLeavingPos(reachingOffset, exitingPos);
-            // The customer enters the list only after reaching the counter, so the spawn cap in
-            // LateUpdate does not count customers still walking in.
+            // The customer enters the list only after reaching the counter; until then walkingIn
+            // counts it toward the spawn cap in LateUpdate.
+            walkingIn++;
             customerProfile.transform.DOMove(transform.position, 1).OnComplete(() =>
             {
+                walkingIn--;
                 customers.Add(customerProfile);
                 // Each arrival fires CUSTOMER_REACHED, which seats the front of the queue straight
                 // away.
@@ -127,11 +133,14 @@ namespace _Scripts.Managers
 
         /// <summary>
         /// Works on customers[0] and claims the first table's first free seat; with none free it
-        /// turns no-seat mode on and the customer keeps its place. It throws if the queue is empty.
+        /// turns no-seat mode on and the customer keeps its place. A front customer already sent
+        /// is not sent again. It throws if the queue is empty.
         /// </summary>
         private void SpawnNextCustomer()
         {
             CustomerProfile curCustomer = customers[0];
+            if (curCustomer == sentCustomer)
+                return;
             curCustomer.reachedPoint.transform.position = transform.position;
             Transform seat = availableTables[0].CheckForSittingPosition();
             if (seat == null)
@@ -141,6 +150,7 @@ namespace _Scripts.Managers
                 return;
             }
 
+            sentCustomer = curCustomer;
             Vector3 tableSeat = seat
                 .position;
             curCustomer.transform.DOMove(curCustomer.reachedPoint.position, 1).OnComplete(() =>
@@ -185,9 +195,8 @@ namespace _Scripts.Managers
                                     CashGenerationSystem curGeneration =
                                         CashGenerationSystem.GetGenerationIns(CashType.DINEIN);
 
-                                    // The customer leaves the queue only once seated, so other
-                                    // arrivals in the meantime reuse the same front customer and
-                                    // claim it another seat.
+                                    // The customer leaves the queue only once seated; arrivals in
+                                    // the meantime wait, and the next in line is sent on below.
                                     customers.RemoveAt(0);
                                     curCustomer.SetTableTarget(seat);
                                     sittingDineInCustomers.Add(curCustomer);
@@ -200,6 +209,8 @@ namespace _Scripts.Managers
                                         noSeatError.SetActive(false);
                                         noSeats = false;
                                     }
+                                    else
+                                        SpawnNextCustomer();
 
                                     curGeneration.accumulatedMass += OrderSpawnerSystem.Instance
                                         .dineInBaseOrder.generation;
@@ -269,8 +280,8 @@ namespace _Scripts.Managers
         }
 
         /// <summary>
-        /// Destroys all dine-in order slips, seated eaters and queued customers. The lists keep
-        /// their now-destroyed entries.
+        /// Destroys all dine-in order slips, seated eaters and queued customers, and empties the
+        /// queue. The eaters list keeps its now-destroyed entries, which PlayAnger skips.
         /// </summary>
         public void StopAll()
         {
@@ -291,6 +302,8 @@ namespace _Scripts.Managers
                 if (customers[i] != null)
                     Destroy(customers[i].gameObject);
             }
+
+            customers.Clear();
         }
     }
 }

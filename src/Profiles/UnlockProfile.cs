@@ -30,6 +30,7 @@ namespace _Scripts.Profiles
 
         private int curRemainingPrice;
         private bool isPlayerTriggering, audioPlayed;
+        private Coroutine takingCash;
 
         private CashManager cashManager;
         private AudioManager audioManager;
@@ -58,9 +59,11 @@ namespace _Scripts.Profiles
             if (other.CompareTag("Player"))
             {
                 isPlayerTriggering = true;
-                // Each entry starts a new coroutine; leaving the trigger makes the loop stop after
-                // its current step.
-                StartCoroutine(StartTakingCashFromPlayer(other.transform));
+                // Each entry starts a new coroutine in place of an earlier entry's; leaving the
+                // trigger makes the loop stop after its current step.
+                if (takingCash != null)
+                    StopCoroutine(takingCash);
+                takingCash = StartCoroutine(StartTakingCashFromPlayer(other.transform));
             }
         }
 

@@ -20,6 +20,7 @@ namespace _Scripts.Systems
         [SerializeField] private StackingSystem playerStackingSystem;
         private Collider col;
         private DineInCustomerManager dineInCustomerManager;
+        private Coroutine dropping;
 
         private void Start()
         {
@@ -60,8 +61,8 @@ namespace _Scripts.Systems
             {
                 if (GameMediator.Instance._generalGameStats.IsOrdersAvailable == false) return;
 
-                StopCoroutine(DroppingCoroutineDineIn(stackingHandler, trayStack, receptionProfile));
-                StartCoroutine(DroppingCoroutineDineIn(stackingHandler, trayStack, receptionProfile));
+                if (dropping != null) StopCoroutine(dropping);
+                dropping = StartCoroutine(DroppingCoroutineDineIn(stackingHandler, trayStack, receptionProfile));
             }
         }
 
@@ -76,8 +77,8 @@ namespace _Scripts.Systems
         private void GiveToDineInCustomer(StackingHandler stackingHandler, StackingHandler trayStack,
             ReceptionProfile receptionProfile)
         {
-            StopCoroutine(DroppingCoroutineDineIn(stackingHandler, trayStack, receptionProfile));
-            StartCoroutine(DroppingCoroutineDineIn(stackingHandler, trayStack, receptionProfile));
+            if (dropping != null) StopCoroutine(dropping);
+            dropping = StartCoroutine(DroppingCoroutineDineIn(stackingHandler, trayStack, receptionProfile));
         }
 
         /// <summary>

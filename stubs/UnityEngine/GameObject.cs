@@ -159,6 +159,7 @@ namespace UnityEngine
 
         /// <summary>Stops the coroutine started with this very enumerator; a fresh one stops nothing.</summary>
         public void StopCoroutine(IEnumerator routine) => Scheduler.Stop(this, c => ReferenceEquals(c.root, routine));
+        public void StopCoroutine(Coroutine routine) => Scheduler.Stop(this, c => ReferenceEquals(c, routine));
         public void StopAllCoroutines() => Scheduler.Stop(this, c => true);
 
         public void Invoke(string methodName, float time) => Scheduler.AddInvoke(this, methodName, time, -1f);

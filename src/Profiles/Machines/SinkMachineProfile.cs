@@ -45,9 +45,10 @@ namespace _Scripts.Profiles.Machines
                 hasWorker = true;
             }
             
-            // Each Awake adds numberOfDishes to the stored washing limit, so the saved value grows
-            // on every load and is not reset.
-            UpgradeTheItem();
+            // A fresh save starts with numberOfDishes as its washing limit; later loads keep the
+            // saved one.
+            if (PrefsAccess.Instance.IntPrefs[$"WashingLimit{prefsId}"] == 0)
+                UpgradeTheItem();
         }
 
         private void Start()

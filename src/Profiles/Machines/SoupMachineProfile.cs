@@ -36,13 +36,13 @@ namespace _Scripts.Profiles.Machines
         {
             prefKey = $"SoupMachine{prefId}";
 
-            // A zero level is raised to 1, so a fresh save starts at level one.
+            // A zero level is raised to 1, so a fresh save starts at level one; only then does the
+            // first upgrade step run, so later loads do not speed cooking up again.
             if (PrefsAccess.Instance.IntPrefs[prefKey] == 0)
             {
                 PrefsAccess.Instance.IntPrefs[prefKey] = 1;
+                UpgradeTheItem();
             }
-
-            UpgradeTheItem();
         }
 
         private void Start()
@@ -173,7 +173,7 @@ namespace _Scripts.Profiles.Machines
 
         public void UpgradeTheItem()
         {
-            // The saved reduction is subtracted first, then raised by 0.02, so each load speeds
+            // The saved reduction is subtracted first, then raised by 0.02, so each call speeds
             // cooking further; with no floor, workingDelay can fall to zero or below.
             workingDelay -= PrefsAccess.Instance.FloatPrefs[$"SoupDecreasing{prefId}"];
             PrefsAccess.Instance.FloatPrefs[$"SoupDecreasing{prefId}"] =

@@ -22,6 +22,7 @@ namespace _Scripts.Profiles.Upgrades
         [SerializeField] private float processDelay = 4f;
 
         private string prefString;
+        private Coroutine takingCash;
 
         private void Awake()
         {
@@ -30,9 +31,11 @@ namespace _Scripts.Profiles.Upgrades
             
             // A soup machine takes precedence when both are set.
             prefString = soupMachine ? "SoupMachine" : "SinkMachine";
-            // The stored integer progress becomes the fill amount directly, so any saved value of
-            // 1 or more shows as full.
-            priceFiller.fillAmount = PlayerPrefs.GetInt($"{prefString}_FillAmount", 0);
+            // The saved price and the progress paid into it are restored, and the fill shows their
+            // ratio.
+            upgradePrice = PlayerPrefs.GetInt($"{prefString}_Price", upgradePrice);
+            CurRemainingPrice = PlayerPrefs.GetInt($"{prefString}_FillAmount", 0);
+            priceFiller.fillAmount = (float) CurRemainingPrice / upgradePrice;
             speed = PlayerPrefs.GetFloat($"{prefString}_ProcessDelay", processDelay);
         }
 
@@ -75,7 +78,10 @@ namespace _Scripts.Profiles.Upgrades
             if (other.CompareTag("Player"))
             {
                 IsPlayerInTrigger = true;
-                StartCoroutine(StartTakingCashFromPlayer(other.transform));
+                // A new entry's payments take the place of an earlier entry's.
+                if (takingCash != null)
+                    StopCoroutine(takingCash);
+                takingCash = StartCoroutine(StartTakingCashFromPlayer(other.transform));
             }
         }
 

@@ -73,7 +73,7 @@ namespace _Scripts.Profiles.Upgrades
             }
     
             // Collection needs isClose to be true, which is set only by the trigger, so cash
-            // spawned while the player is away stays in the pile.
+            // spawned while the player is away stays in the pile until the player comes back.
             StartCoroutine(StartTakingCashFromPlayer(perksProfile.perksHolder.transform));
         }
     
@@ -86,6 +86,8 @@ namespace _Scripts.Profiles.Upgrades
             if (!other.gameObject.CompareTag("Player")) return;
             isClose = true;
             perksProfile.StartTextDisplay(false);
+            // Coming back collects what is left in the pile.
+            StartCoroutine(StartTakingCashFromPlayer(perksProfile.perksHolder.transform));
         }
     
         private void OnTriggerExit(Collider other)

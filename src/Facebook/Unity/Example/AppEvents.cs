@@ -33,13 +33,14 @@ namespace Facebook.Unity.Example
             GUILayout.BeginHorizontal();
             GUILayout.Label("Activating Parameters");
             GUILayout.EndHorizontal();
-            this.ErrorText += this.ParameterListField.MapFront.Error;
+            // Each pass starts the error text afresh from the parameters' current error.
+            this.ErrorText = this.ParameterListField.MapFront.Error;
             GUILayout.BeginHorizontal();
             this.ToggleWithLabel(ref this.IsImplicitlyLogged, "Implicitly Log");
             this.ToggleWithLabel(ref this.IsGetSuggestedEvents, "Get Suggested Events");
             this.ToggleWithLabel(ref this.IsGetPredictedEvents, "Get Predicted Events");
             GUILayout.EndHorizontal();
-            this.ErrorText += this.ParameterListField.MapFront.Error;
+            this.ErrorText = this.ParameterListField.MapFront.Error;
 
             GUILayout.Space(10);
 

@@ -61,8 +61,7 @@ namespace _Scripts.Systems
             {
                 if (GameMediator.Instance._generalGameStats.IsOrdersAvailable == false) return;
 
-                if (dropping != null) StopCoroutine(dropping);
-                dropping = StartCoroutine(DroppingCoroutineDineIn(stackingHandler, trayStack, receptionProfile));
+                GiveToDineInCustomer(stackingHandler, trayStack, receptionProfile);
             }
         }
 

@@ -89,7 +89,7 @@ namespace Tests
         {
             Host.Reset();
             EventsManager.DineInCustomerServed();
-            EventsManager.DriveThurCustomerServed();
+            EventsManager.DriveThruCustomerServed();
             EventsManager.AddWorkerEvent();
             EventsManager.IncrementLimitWorker();
             EventsManager.FireEvent(GameEvents.CUSTOMER_SERVE);

@@ -270,7 +270,7 @@ namespace _Scripts.Managers
                     EnableItemOnState(BoardingState.TRASHES);
                     // Both flags false are passed before throwing trash; the same call runs in
                     // FINISH.
-                    PlayerCarry.Instance.ManageStackVisibililty(false, false);
+                    PlayerCarry.Instance.ManageStackVisibility(false, false);
                     break;
                 case BoardingState.FINISH:
                     missionText.text = "ALL DONE!";
@@ -279,7 +279,7 @@ namespace _Scripts.Managers
                     arrowPointer.target = hrUnlockPos;
                     CashManager.Instance.IncrementCash(1000);
                     EnableItemOnState(BoardingState.FINISH);
-                    PlayerCarry.Instance.ManageStackVisibililty(false, false);
+                    PlayerCarry.Instance.ManageStackVisibility(false, false);
                     break;
                 case BoardingState.ADDCASHIER:
                     missionText.text = "GO TO HR";

@@ -60,8 +60,8 @@ namespace _Scripts.Managers
                 return;
 
             // The car counts in cars until it is despawned at the bounds, so the cap holds.
-            CarProfile carProiflCar = Instantiate(carPrefab, carSpawnPos.transform.position, carSpawnPos.rotation);
-            cars.Add(carProiflCar);
+            CarProfile carProfile = Instantiate(carPrefab, carSpawnPos.transform.position, carSpawnPos.rotation);
+            cars.Add(carProfile);
         }
     }
 }

@@ -22,7 +22,7 @@ namespace _Scripts.Managers
         public static event Action OnIncrementProfits;
 
         public static event Action OnCashUpdated;
-        public static event Action OnDriveThurCustomerServed;
+        public static event Action OnDriveThruCustomerServed;
         public static event Action OnCloseUpgradePanel;
         /// <summary>
         /// The ResourceType tells listeners which upgrade panel to open; UIManager opens nothing
@@ -61,9 +61,9 @@ namespace _Scripts.Managers
             OnDineInCustomerServed?.Invoke();
         }
 
-        public static void DriveThurCustomerServed()
+        public static void DriveThruCustomerServed()
         {
-            OnDriveThurCustomerServed?.Invoke();
+            OnDriveThruCustomerServed?.Invoke();
         }
 
         public static void EnterResourceArea(ResourceType obj)

@@ -17,7 +17,7 @@ namespace _Scripts.TestingFolder
             Instance = this;
         }
 
-        public void ManageStackVisibililty(bool showFood, bool showTray)
+        public void ManageStackVisibility(bool showFood, bool showTray)
         {
             foodStack.SetActive(showFood);
             trayStack.SetActive(showTray);

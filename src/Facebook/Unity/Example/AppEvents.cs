@@ -52,7 +52,7 @@ namespace Facebook.Unity.Example
                     // comma or a point is the decimal separator depends on the locale.
                     FB.LogAppEvent(this.EventNameField, float.Parse(this.ValueToSumField), this.ParameterListField.MapFront.Dictionary);
                     // A successful log resets the message, which hides the red validation label.
-                    this.validationMessgae = ValidationDefaultMessage;
+                    this.validationMessage = ValidationDefaultMessage;
                 }
             }
 
@@ -84,18 +84,18 @@ namespace Facebook.Unity.Example
                 {
                     // Parsed the same way as the event value, using the device's current culture.
                     FB.LogPurchase(float.Parse(this.ValueToSumField), this.CurrencyField, this.PurchaseParameterListField.MapFront.Dictionary);
-                    this.validationMessgae = ValidationDefaultMessage;
+                    this.validationMessage = ValidationDefaultMessage;
                 }
             }
 
             GUILayout.Space(10);
 
             // The label only appears when the message differs from the default.
-            if (this.validationMessgae != ValidationDefaultMessage)
+            if (this.validationMessage != ValidationDefaultMessage)
             {
                 Color guiColor = GUI.color;
                 GUI.color = Color.red;
-                GUILayout.Label(this.validationMessgae);
+                GUILayout.Label(this.validationMessage);
                 // Restoring the previous colour keeps later controls from being drawn red.
                 GUI.color = guiColor;
             }

@@ -14,7 +14,7 @@ namespace Facebook.Unity.Example
         protected string CurrencyField = "";
         protected string PackageData = "";
         protected string ErrorText = "";
-        protected string validationMessgae = ValidationDefaultMessage;
+        protected string validationMessage = ValidationDefaultMessage;
         protected bool IsImplicitlyLogged;
         protected bool IsGetSuggestedEvents;
         protected bool IsGetPredictedEvents;
@@ -35,26 +35,26 @@ namespace Facebook.Unity.Example
 
         /// <summary>
         /// The event needs a name and a numeric value, a purchase also a currency; otherwise the
-        /// reason goes into validationMessgae.
+        /// reason goes into validationMessage.
         /// </summary>
         protected bool IsValid(bool isPurchase = false)
         {
             if (string.IsNullOrEmpty(this.EventNameField))
             {
-                this.validationMessgae = "Event name can not be empty";
+                this.validationMessage = "Event name can not be empty";
                 return false;
             }
 
             // Read as float.Parse reads it when the event is logged.
             if (!float.TryParse(this.ValueToSumField, out _))
             {
-                this.validationMessgae = "Value to sum must be a number";
+                this.validationMessage = "Value to sum must be a number";
                 return false;
             }
 
             if (isPurchase && string.IsNullOrEmpty(this.CurrencyField))
             {
-                this.validationMessgae = "Currency can not be empty";
+                this.validationMessage = "Currency can not be empty";
                 return false;
             }
 

@@ -11,8 +11,7 @@ namespace _Scripts.Helpers
             // reaches the SDK otherwise.
             if (DatabaseManager.NotLoadLanguage == false)
             {
-                SupersonicWisdomPlugin sw = SupersonicWisdomPlugin.Instance;
-                sw.OnReady += OnSupersonicWisdomReady;
+                SupersonicWisdomPlugin.Instance.OnReady += OnSupersonicWisdomReady;
             }
         }
          
@@ -22,10 +21,9 @@ namespace _Scripts.Helpers
             {
                 if (SupersonicWisdomPlugin.Instance.IsActivated())
                 {
-                    SupersonicWisdomAPI sw = SupersonicWisdomAPI.Instance;
                     // Packs the world above bit 10 and the level below it: world 2, level 5 gives
                     // 2053. World -1 reports the bonus world index instead.
-                    sw.LevelCompleted(DataManager.WorldIndex == -1 ? DataManager.BonusWorldIndex : (DataManager.WorldIndex << 10 | DataManager.LevelIndex));
+                    SupersonicWisdomAPI.Instance.LevelCompleted(DataManager.WorldIndex == -1 ? DataManager.BonusWorldIndex : (DataManager.WorldIndex << 10 | DataManager.LevelIndex));
                     
                 }
             }

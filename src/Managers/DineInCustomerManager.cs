@@ -110,9 +110,7 @@ namespace _Scripts.Managers
 
         private void SpawnCustomer()
         {
-            Vector3 newPos = spawnPos.position;
-
-            CustomerProfile customerProfile = Instantiate(customerPrefab, newPos, spawnPos.rotation);
+            CustomerProfile customerProfile = Instantiate(customerPrefab, spawnPos.position, spawnPos.rotation);
             customerProfile.SetReachingAndLeavingPos(reachingOffset, exitingPos);
             // The customer enters the list only after reaching the counter; until then walkingIn
             // counts it toward the spawn cap in LateUpdate.
@@ -151,8 +149,7 @@ namespace _Scripts.Managers
             }
 
             sentCustomer = curCustomer;
-            Vector3 tableSeat = seat
-                .position;
+            Vector3 tableSeat = seat.position;
             curCustomer.transform.DOMove(curCustomer.reachedPoint.position, 1).OnComplete(() =>
             {
                 DiningOrderManager.Instance.CheckForTableClean();
@@ -172,8 +169,7 @@ namespace _Scripts.Managers
                                 {
                                     // The order slip is unparented before its customer is
                                     // destroyed, so it survives the Destroy.
-                                    OrderSlip curSlip = OrderSpawnerSystem.Instance.allDineInOrders[curCustomer.orderId];
-                                    curSlip.transform.SetParent(null);
+                                    OrderSpawnerSystem.Instance.allDineInOrders[curCustomer.orderId].transform.SetParent(null);
 
                                     Destroy(curCustomer.gameObject);
                                     EventsManager.FireEvent(GameEvents.CUSTOMER_FOR_ANGER);

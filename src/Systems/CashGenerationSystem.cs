@@ -107,9 +107,9 @@ namespace _Scripts.Systems
         {
             // A false result buys each placed item. A true result pays a flat 5, whatever the
             // amount.
-            var itemNeedsMore = CashCreationManager.InstanceCashCreation.HasEnoughCash(amount);
+            var hasEnoughCash = CashCreationManager.InstanceCashCreation.HasEnoughCash(amount);
 
-            if (!itemNeedsMore)
+            if (!hasEnoughCash)
             {
                 // With no children an empty array is used, so the loop simply does nothing.
                 foreach (var item in BuildManager.Instance.itemsTransform.childCount > 0
@@ -167,8 +167,7 @@ namespace _Scripts.Systems
             // Returns null on an empty list, which ends the IncrementProfits loop.
             if (cashMade.Count <= 0) return null;
 
-            var lastItem = cashMade[cashMade.Count - 1];
-            return lastItem;
+            return cashMade[cashMade.Count - 1];
         }
 
         private void OnTriggerEnter(Collider other)

@@ -40,7 +40,6 @@ namespace Facebook.Unity.Example
             this.ToggleWithLabel(ref this.IsGetSuggestedEvents, "Get Suggested Events");
             this.ToggleWithLabel(ref this.IsGetPredictedEvents, "Get Predicted Events");
             GUILayout.EndHorizontal();
-            this.ErrorText = this.ParameterListField.MapFront.Error;
 
             GUILayout.Space(10);
 
